@@ -1,0 +1,14 @@
+namespace DraveDex.Core
+{
+    public abstract class GartaRoFrame
+    {
+        public int Tamanho;
+
+        public abstract byte[] ToByteArray();
+
+        protected GartaRoFrame()
+        {
+        }
+
+    }
+}

@@ -7,7 +7,6 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Timers;
 using System.Threading;
-using DraveDex.Core.Comando;
 using System.ComponentModel;
 using System.Reflection;
 
@@ -820,7 +819,7 @@ namespace DraveDex.Core
                 {
                     Acao = Funcionario.TipoAcao.Exclusao,
                     Nome = item.Nome,
-                    Pis = item.Pis.ToString(),
+                    Documento = item.Documento.ToString(),
                     Cartao = item.Cartao.ToString(),
                     Codigo = item.Codigo,
                     Mestre = item.Mestre,
@@ -869,9 +868,10 @@ namespace DraveDex.Core
                     {
                         int codigo = 0;
                         // In automatic mode a PIS found in the MemPIN file keeps its stored code
-                        // across loads. A new PIS gets the last stored code plus one, or 1 when
-                        // the file is empty.
-                        if (listaConfigGlobal.TryGetValue(funcionario.Pis, out codigo))
+                        // across loads. The file is keyed by the 12-digit PIS, as the device's
+                        // employee file holds it. A new PIS gets the last stored code plus one, or
+                        // 1 when the file is empty.
+                        if (listaConfigGlobal.TryGetValue(funcionario.Documento.PadLeft(12, '0'), out codigo))
                         {
                             funcionario.Codigo = codigo;
                         }
@@ -884,7 +884,7 @@ namespace DraveDex.Core
 
 
                             //Adiciona o funcioanrio adicionado automático no controle para verificar depois
-                            listaConfigGlobal.Add(funcionario.Pis, funcionario.Codigo);
+                            listaConfigGlobal.Add(funcionario.Documento.PadLeft(12, '0'), funcionario.Codigo);
                         }
                     }
 
@@ -899,7 +899,7 @@ namespace DraveDex.Core
                     quantidadeMaximaFinger++;
 
                     //Conta os bytes para gerar os controles
-                    blocoInfomacoes = BitConverter.GetBytes(funcionario.Pis.PadLeft(12, '0')
+                    blocoInfomacoes = BitConverter.GetBytes(funcionario.Documento.PadLeft(12, '0')
                                                     .ToBcd(true)).Take(6).ToArray()
                                                     .Concat(Encoding.ASCII.GetBytes(funcionario.Nome.PadRight(53, '\0')))
                                                     .Concat(BitConverter.GetBytes(funcionario.Senha
@@ -982,7 +982,7 @@ namespace DraveDex.Core
                     Funcionario funcionarioEquip = new Funcionario
                     {
                         Nome = funcionario.Nome,
-                        Pis = funcionario.Pis.ToString(),
+                        Documento = funcionario.Documento.ToString(),
                         Cartao = funcionario.Cartao,
                         Codigo = funcionario.Codigo,
                         Mestre = funcionario.Mestre,
@@ -991,7 +991,7 @@ namespace DraveDex.Core
                     };
 
                     //Verifica o pis informado para solicitar a digital
-                    GartaRoPackage dadosFiltroNSR = this.MontaPacoteFiltroPis(Convert.ToInt64(funcionario.Pis));
+                    GartaRoPackage dadosFiltroNSR = this.MontaPacoteFiltroPis(Convert.ToInt64(funcionario.Documento));
 
                     //Solicitação padrão para trazer o primeiro retorno do funcionario informado
                     dadosFiltroNSR.Comando = 173;
@@ -1163,6 +1163,38 @@ namespace DraveDex.Core
                 return atributoDescricao[0].Description;
             else
                 return String.Empty;
+        }
+
+        /// <summary>
+        /// Indica se o programa foi iniciado para equipamentos 671 (documento CPF)
+        /// </summary>
+        public bool EhBlue671()
+        {
+            return GartaRoConfiguracao.EhBlue671;
+        }
+
+        /// <summary>
+        /// Indica se o modelo configurado é da linha Blue (template tipo 23)
+        /// </summary>
+        public bool EhEquipamentoLinhaBlue()
+        {
+            return m_config.ModeloEquipamento == GartaRoConfiguracao.ModeloDeEquipamento.RWInnerBlue671;
+        }
+
+        /// <summary>
+        /// Indica se o Nº Provisório é usado como identificador dos cartões
+        /// </summary>
+        public bool UtilizaNumeroProvisorioComoIdentificador()
+        {
+            return m_config.UsarProvisorio == "1";
+        }
+
+        /// <summary>
+        /// Converte o Nº Provisório no número de cartão: somente os dígitos, sem zeros à esquerda
+        /// </summary>
+        public string ConverterParaRfid(string numeroProvisorio)
+        {
+            return new string(numeroProvisorio.Where(char.IsDigit).ToArray()).TrimStart('0');
         }
 
         /// <summary>
@@ -1432,7 +1464,7 @@ namespace DraveDex.Core
             GartaRoFrameFuncionario frameFuncionario = new GartaRoFrameFuncionario
             {
                 Nome = funcionario.Nome,
-                Pis = funcionario.Pis.ToBcd(false),
+                Documento = funcionario.Documento.ToBcd(false),
                 Cartao = funcionario.Cartao,
                 Codigo = funcionario.Codigo,
                 Mestre = funcionario.Mestre,
@@ -1483,7 +1515,7 @@ namespace DraveDex.Core
                 // kept.
                 if (f.Codigo > 0 && !dicReferenciaCodigoPis.ContainsKey(f.Codigo))
                 {
-                    dicReferenciaCodigoPis.Add(f.Codigo, f.Pis.ToString());
+                    dicReferenciaCodigoPis.Add(f.Codigo, f.Documento.ToString());
                 }
             }
 
@@ -1500,9 +1532,9 @@ namespace DraveDex.Core
             //Verifica na lista a existência do PIS na lista do equipamento, se achar carrega o código, se não tiver busca no equipamento o próximo código da sequência
             foreach (Funcionario item in listaEnvio)
             {
-                if (referencia.ContainsValue(item.Pis))
+                if (referencia.ContainsValue(item.Documento))
                 {
-                    item.Codigo = referencia.FirstOrDefault(x => x.Value == item.Pis).Key;
+                    item.Codigo = referencia.FirstOrDefault(x => x.Value == item.Documento).Key;
                 }
                 else
                 {
@@ -1510,7 +1542,7 @@ namespace DraveDex.Core
                         item.Codigo = Enumerable.Range(1, int.MaxValue).Except(referencia.Keys).FirstOrDefault();
                     // A code that is already taken makes Add throw an exception. This happens when
                     // the mode is not automatic and the supplied code already maps to another PIS.
-                    referencia.Add(item.Codigo, item.Pis);
+                    referencia.Add(item.Codigo, item.Documento);
                 }
             }
         }
@@ -1737,7 +1769,7 @@ namespace DraveDex.Core
             {
                 Parametro = quantidadeDigitaisFuncionario,
                 //Envia o pis do funcionário para o comando
-                Cpf = funcionarioDigital.Pis.PadLeft(12, '0').ToBcd(true),
+                Cpf = funcionarioDigital.Documento.PadLeft(12, '0').ToBcd(true),
                 Comando = 191
             };
 

@@ -144,7 +144,7 @@ namespace DraveDex.Core
             GartaRoFrameFuncionario frame = new GartaRoFrameFuncionario();
 
             frame.Nome = Encoding.ASCII.GetString((array.Take(52).Where(x => x != 0)).ToArray());
-            frame.Pis = array.Skip(52).Take(6).ToArray().FromBCDToInt64();
+            frame.Documento = array.Skip(52).Take(6).ToArray().FromBCDToInt64();
             frame.IdBiometria = array.Skip(58).Take(4).ToArray().FromBCDToInt64();
             frame.Cartao = Encoding.ASCII.GetString((array.Skip(62).Take(20).Where(x => x != 0)).ToArray());
             frame.Codigo = (int)(array.Skip(82).Take(3).Reverse().ToArray()).ToInt64();

@@ -24,9 +24,9 @@ namespace DraveDex.Core {
         public string Nome { get; set; }
 
         /// <summary>
-        /// Número do PIS.
+        /// Número do PIS, ou do CPF nos equipamentos 671.
         /// </summary>
-        public string Pis { get; set; }
+        public string Documento { get; set; }
 
         /// <summary>
         /// Número do Cartão de identificação.

@@ -12,7 +12,7 @@ namespace DraveDex.Core
         public enum TipoDeComunicacao : byte
         {
             [Description("TCP/IP")]
-            TCP,
+            TCP_IP,
             [Description("USB")]
             USB,
         }
@@ -27,8 +27,10 @@ namespace DraveDex.Core
 
         public enum ModeloDeEquipamento : byte
         {
-            V1,
-            V2
+            [Description("RW Point 2000")]
+            RWPoint2000,
+            [Description("RW Inner Blue 671")]
+            RWInnerBlue671
         }
 
         public enum TipoDeArquivo : byte
@@ -42,6 +44,11 @@ namespace DraveDex.Core
         private static GartaRoConfiguracao s_instancia;
         private static int s_codigo;
         private static string s_caminhoArquivoConfiguracao;
+
+        /// <summary>
+        /// Set by the start for 671 devices. A field, not a property, so it stays out of the .cfg.
+        /// </summary>
+        public static bool EhBlue671;
 
         public string Porta { get; set; }
 

@@ -5,7 +5,7 @@ using System.Text;
 namespace DraveDex.Core {
 	public class GartaRoFrameFuncionario : GartaRoFrame {
 		public string Nome;
-		public long Pis;
+		public long Documento;
 		public long IdBiometria;
 		public string Cartao;
 		public int Codigo;
@@ -24,7 +24,7 @@ namespace DraveDex.Core {
 			// Each number keeps only its low bytes, most significant first: Codigo 0x010203
 			// becomes 01 02 03, and any higher bytes are dropped.
 			var ret = Encoding.ASCII.GetBytes(this.Nome.PadRight(52, '\0'))
-			.Concat(BitConverter.GetBytes(this.Pis).Take(6).Reverse().ToArray())
+			.Concat(BitConverter.GetBytes(this.Documento).Take(6).Reverse().ToArray())
 			.Concat(new byte[]{255,255,255,255})
 			.Concat(Encoding.ASCII.GetBytes(this.Cartao.PadRight(20, '\0')))
 			.Concat(BitConverter.GetBytes(this.Codigo).Take(3).Reverse().ToArray())

@@ -52,7 +52,7 @@ namespace DraveDex.UI
         /// Formats as 000.000.000-00; shorter inputs are zero-padded first, e.g. "12345678909"
         /// gives "123.456.789-09".
         /// </summary>
-        public static string PreencherMascaraCpf(string cpf)
+        public static string PreencherMascaraCpf(this string cpf)
         {
             if (string.IsNullOrEmpty(cpf))
                 return "";
@@ -192,7 +192,7 @@ namespace DraveDex.UI
         /// During a scheduled run no box is shown and OK is returned so callers continue
         /// unattended.
         /// </summary>
-        public static System.Windows.Forms.DialogResult Mensagem(string mensagem, MessageBoxIcon icone)
+        public static System.Windows.Forms.DialogResult Mensagem(this string mensagem, MessageBoxIcon icone)
         {
             if (Agendamento.Load().Any())
                 return DialogResult.OK;
@@ -379,13 +379,13 @@ namespace DraveDex.UI
         /// <summary>
         /// Returns only the documents that pass validation; with CPF off every document is kept.
         /// </summary>
-        public static IEnumerable<string> FiltrarValidos(IEnumerable<Funcionario> funcionarios, bool utilizaCpf)
+        public static IEnumerable<string> FiltrarValidos(this IEnumerable<Funcionario> funcionarios, bool utilizaCpf)
         {
             funcionarios = funcionarios.Where(x => EhDocumentoValido(x.Documento, utilizaCpf));
             return funcionarios.Select(f => f.Documento);
         }
 
-        public static void SalvarEnvioOk(IEnumerable<string> listaDocumentos)
+        public static void SalvarEnvioOk(this IEnumerable<string> listaDocumentos)
         {
             // Overwrites envio_ok.txt on each call, one document per line.
             using (var stream = new StreamWriter($"{AppDomain.CurrentDomain.BaseDirectory}envio_ok.txt", false, Encoding.Default))

@@ -242,8 +242,8 @@ namespace DraveDex.UI
             // Communication types depend on the model. This list must be filled before
             // SelectedValue is assigned, or the saved type would not be found.
             EncherCombosTipoComunicacao((GartaRoConfiguracao.ModeloDeEquipamento)(byte)cboModelo.SelectedIndex);
-            cboComunicacao.SelectedValue = m_configuracao.TipoComunicacao;
-            cboOrigemPIN.SelectedValue = m_configuracao.OrigemPIN;
+            cboComunicacao.SelectedValue = (int)m_configuracao.TipoComunicacao;
+            cboOrigemPIN.SelectedValue = (int)m_configuracao.OrigemPIN;
             pnlCOMUNICANDO.Centralizar(this);
         }
 
@@ -502,10 +502,10 @@ namespace DraveDex.UI
 
             foreach (GartaRoConfiguracao.TipoDeComunicacao tipoComunicacao in Enum.GetValues(typeof(GartaRoConfiguracao.TipoDeComunicacao)))
             {
-                // RWPoint2000 is never offered Serial. Every other model gets every communication
+                // RWPoint2000 is never offered USB. Every other model gets every communication
                 // type.
                 if (modeloSelecionado != GartaRoConfiguracao.ModeloDeEquipamento.RWPoint2000 ||
-                    tipoComunicacao != GartaRoConfiguracao.TipoDeComunicacao.Serial)
+                    tipoComunicacao != GartaRoConfiguracao.TipoDeComunicacao.USB)
                 {
                     tabela.Rows.Add(Convert.ToByte(tipoComunicacao), m_rw.RetornaDescricaoValorEnum(tipoComunicacao));
                 }
@@ -521,13 +521,13 @@ namespace DraveDex.UI
 
         private void cboOrigemPIN_SelectedIndexChanged(object sender, EventArgs e)
         {
-            lblDICA.Visible = ((byte)(int)cboOrigemPIN.SelectedValue == (byte)GartaRoConfiguracao.OrigemNumeroPIN.REGISTRO_DO_FUNCIONARIO);
+            lblDICA.Visible = ((byte)(int)cboOrigemPIN.SelectedValue == (byte)GartaRoConfiguracao.OrigemNumeroPIN.Identificador);
             // cboOrigemPIN is bound in EncherCombos while cboComunicacao has no data yet.
             // SelectedValue is null at that point.
             if (cboComunicacao.SelectedValue != null)
             {
-                lnkREFAZERMEMORIA.Visible = ((byte)(int)cboOrigemPIN.SelectedValue == (byte)GartaRoConfiguracao.OrigemNumeroPIN.MATRICULA &&
-                                             (byte)(int)cboComunicacao.SelectedValue == (byte)GartaRoConfiguracao.TipoDeComunicacao.Serial);
+                lnkREFAZERMEMORIA.Visible = ((byte)(int)cboOrigemPIN.SelectedValue == (byte)GartaRoConfiguracao.OrigemNumeroPIN.Automatico &&
+                                             (byte)(int)cboComunicacao.SelectedValue == (byte)GartaRoConfiguracao.TipoDeComunicacao.USB);
             }
         }
 
@@ -538,7 +538,7 @@ namespace DraveDex.UI
             if (cboComunicacao.SelectedValue == null)
                 return;
 
-            if ((byte)(int)cboComunicacao.SelectedValue == (byte)GartaRoConfiguracao.TipoDeComunicacao.Serial)
+            if ((byte)(int)cboComunicacao.SelectedValue == (byte)GartaRoConfiguracao.TipoDeComunicacao.USB)
             {
                 txtIP.Enabled = false;
                 txtPORTA.Enabled = false;
@@ -547,12 +547,12 @@ namespace DraveDex.UI
                 btnRECEBER.Enabled = false;
                 chkENVIAR_HORARIO_VERAO.Enabled = false;
                 // Unchecking fires CheckedChanged, which clears the daylight-saving fields. Send
-                // and receive stay disabled for Serial.
+                // and receive stay disabled for USB.
                 chkENVIAR_HORARIO_VERAO.Checked = false;
                 lnkAPAGARFUNCIONARIOS.Visible = false;
                 // There is no null check on cboOrigemPIN here. EncherCombos binds it before
                 // cboComunicacao is filled, so it already has a value.
-                lnkREFAZERMEMORIA.Visible = ((byte)(int)cboOrigemPIN.SelectedValue == (byte)GartaRoConfiguracao.OrigemNumeroPIN.MATRICULA);
+                lnkREFAZERMEMORIA.Visible = ((byte)(int)cboOrigemPIN.SelectedValue == (byte)GartaRoConfiguracao.OrigemNumeroPIN.Automatico);
             }
             else
             {
@@ -577,7 +577,7 @@ namespace DraveDex.UI
             {
                 if (retorno == DialogResult.Yes)
                 {
-                    string arquivo = Extensions.SelecionarArquivo(GartaRoConfiguracao.TipoDeArquivo.MemPin);
+                    string arquivo = Extensions.SelecionarArquivo(GartaRoConfiguracao.TipoDeArquivo.BIN);
 
                     // A null or empty path leaves the memory file untouched.
                     if (String.IsNullOrEmpty(arquivo))

@@ -64,6 +64,9 @@ namespace DraveDex.UI
 
         private void frmMANUTENCAO_BIOMETRIA_FormClosing(object sender, FormClosingEventArgs e)
         {
+            // Mono's grid clears its columns before its rows when it is disposed, raising
+            // SelectionChanged on rows without cells, so selection grouping is held off from here.
+            m_eventoSelecaoGridLocal = true;
             if (m_threadComunicacao == null) return;
             if (!m_threadComunicacao.IsAlive) return;
 
@@ -565,7 +568,7 @@ namespace DraveDex.UI
                     
                     func = new Funcionario()
                     {
-                        Acao = Funcionario.TipoAcao.Incluir,
+                        Acao = Funcionario.TipoAcao.Inclusao,
                         Cartao = numeroIdentificador,
                         Nome = nome,
                         Digital = dig,
@@ -607,7 +610,7 @@ namespace DraveDex.UI
                 {
                     func = new Funcionario()
                     {
-                        Acao = Funcionario.TipoAcao.Incluir,
+                        Acao = Funcionario.TipoAcao.Inclusao,
                         Cartao = numeroIdentificador,
                         Nome = nome,
                         Digital = null,
@@ -706,7 +709,9 @@ namespace DraveDex.UI
         {
             var db = Extensions.CriarConexaoBanco();
 
-            // Clearing raises RowsRemoved, which resets the total label.
+            // Clearing raises RowsRemoved, which resets the total label. Selection grouping is held
+            // off while the rows are rebuilt; AgruparListaDigitais lifts it.
+            m_eventoSelecaoGridLocal = true;
             m_digitaisSistema.Clear();
             
             var tipoBiometria = !m_rw.EhEquipamentoLinhaBlue() ? 19 : 23;
@@ -809,6 +814,11 @@ namespace DraveDex.UI
         /// </summary>
         private void AjustarTela()
         {
+            // Mono's grid generates no column for a byte[] field, so the template column is
+            // declared before binding; on .NET the bound column is then not generated twice.
+            this.dgvLOCAIS.Columns.Add(new DataGridViewTextBoxColumn { Name = "template", DataPropertyName = "template" });
+            this.dgvEQUIP.Columns.Add(new DataGridViewTextBoxColumn { Name = "template", DataPropertyName = "template" });
+
             //dgvLOCAIS
             this.dgvLOCAIS.DataSource = m_digitaisSistema;
             this.dgvLOCAIS.Columns["funcionario_id"].Visible = false;

@@ -39,9 +39,9 @@ namespace DraveDex.UI
             CarregarDados();
 
             var agendamento = Agendamento.Load();
-            // A scheduled collection runs during Load, before the form is shown, and only for
-            // serial links. No file path is needed.
-            if (agendamento.Coleta && m_configuracao.TipoComunicacao == GartaRoConfiguracao.TipoDeComunicacao.Serial)
+            // A scheduled collection runs during Load, before the form is shown, and only over
+            // TCP/IP. No file path is needed.
+            if (agendamento.Coleta && m_configuracao.TipoComunicacao == GartaRoConfiguracao.TipoDeComunicacao.TCP_IP)
             {
                 ReceberRegistros(string.Empty);
             }
@@ -62,7 +62,7 @@ namespace DraveDex.UI
             {
                 // The file is picked here on the UI thread because a file dialog cannot run on the
                 // worker thread.
-                caminhoArquivoUSB = Extensions.SelecionarArquivo(GartaRoConfiguracao.TipoDeArquivo.BANCO);
+                caminhoArquivoUSB = Extensions.SelecionarArquivo(GartaRoConfiguracao.TipoDeArquivo.TXT);
             }
 
             // The receive runs on its own thread while this loop pumps messages, so the marquee

@@ -1858,7 +1858,7 @@ namespace DraveDex.Core
                 //10 segundos de timeout para envio ao equipamento
                 m_TcpClient.SendTimeout = 10000;
                 //
-                m_TcpClient.Connect(m_config.Ip, Convert.ToInt16(m_config.Porta));
+                m_TcpClient.Connect(m_config.Ip, Convert.ToUInt16(m_config.Porta));
                 m_stream = m_TcpClient.GetStream();
             }
             catch (Exception)

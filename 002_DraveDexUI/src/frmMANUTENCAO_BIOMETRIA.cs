@@ -480,6 +480,8 @@ namespace DraveDex.UI
                     // Selects the first employee's rows after listing. This does nothing when the
                     // device returned no rows.
                     AgruparListaDigitais(dgvEQUIP, 0);
+                    // Mono's grid raises no RowsAdded for bound rows, so the total is set here too.
+                    AtualizarContagemDigitais(lblTOTAL_BIO_EQUIP, m_digitaisEquipamento);
                 }));
             }
             catch (GartaRoComunicacaoException ex)
@@ -761,6 +763,7 @@ namespace DraveDex.UI
             }
 
             AgruparListaDigitais(dgvLOCAIS, 0);
+            AtualizarContagemDigitais(lblTOTAL_BIO_LOCAL, m_digitaisSistema);
         }
 
         /// <summary>

@@ -55,6 +55,10 @@ namespace DraveDex.UI
 
         private void frmRECEBER_Shown(object sender, EventArgs e)
         {
+            // Mono raises Shown even when Load has already closed the form (a scheduled run); a
+            // second receive would then find nothing new and delete the batidas.txt just written.
+            if (IsDisposed) return;
+
             pnlCOMUNICANDO.Visible = true;
             string caminhoArquivoUSB = string.Empty;
 

@@ -3,9 +3,11 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Windows.Forms;
 using DraveDex.Core;
 using DraveDex.UI;
 using Mono.Data.Sqlite;
+using Relogio;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -82,6 +84,29 @@ namespace DraveDex.Tests
             }
         }
 
+        /// <summary>An 803-byte template, starting 01 20 03 as the device's do.</summary>
+        public static byte[] Template(byte marca) => new byte[] { 0x01, 0x20, 0x03 }.Concat(Enumerable.Repeat(marca, 800)).ToArray();
+
+        /// <summary>
+        /// Runs the action and answers the message box that it opens (a modal form) with the
+        /// given result.
+        /// </summary>
+        public static void Responder(DialogResult resposta, Action acao)
+        {
+            using (var temporizador = new Timer { Interval = 100 })
+            {
+                temporizador.Tick += (s, e) =>
+                {
+                    var caixa = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal);
+                    if (caixa == null) return;
+                    temporizador.Stop();
+                    caixa.DialogResult = resposta;
+                };
+                temporizador.Start();
+                acao();
+            }
+        }
+
         public static T Campo<T>(object alvo, string nome)
             => (T)alvo.GetType().GetField(nome, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(alvo);
 
@@ -96,5 +121,25 @@ namespace DraveDex.Tests
                 throw ex.InnerException;
             }
         }
+    }
+
+    /// <summary>
+    /// A test that talks to the device stand-in: started on a free port of 127.0.0.1, with the
+    /// .cfg pointing at it, and stopped after the test.
+    /// </summary>
+    public abstract class ComRelogio : IDisposable
+    {
+        protected RelogioSimulado Relogio;
+
+        protected RelogioSimulado Ligar(bool blue671, params string[] cfg)
+        {
+            Relogio = new RelogioSimulado(Ambiente.CHAVE) { ArquivoBatidas = Ambiente.Pasta + "/afd.txt" };
+            int porta = Relogio.Iniciar(0);
+            Ambiente.Iniciar(blue671, new[] { "Porta:" + porta }.Concat(cfg).ToArray());
+            File.Delete(Relogio.ArquivoBatidas);
+            return Relogio;
+        }
+
+        public void Dispose() => Relogio?.Parar();
     }
 }

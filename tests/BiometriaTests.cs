@@ -13,15 +13,19 @@ namespace DraveDex.Tests
         /// <summary>
         /// Two employees with templates of type 19 (three fingers in all) and one of type 23.
         /// </summary>
-        static void PreencherBanco()
+        internal static void PreencherBanco(bool comDigitais = true)
         {
             Executar(Banco, @"insert into funcionarios values
                 (1, 'ANA SILVA', 1, '12345678919', '052.982.247-25', '123', '00042', 0),
                 (2, 'BRUNO COSTA', 1, '10987654321', '111.444.777-35', '456', '', 1234)");
-            Executar(Banco, @"insert into funcionarios_digitais (funcionario_id, template_codigo, template, dedo, master, tipo_biometria) values
-                (1, '123 - 1', @p0, 1, 0, 19), (1, '123 - 2', @p0, 2, 0, 19), (2, '456 - 1', @p0, 1, 1, 19), (2, '456 - 3', @p0, 3, 1, 23)",
-                new byte[] { 0x01, 0x20, 0x03 });
+            if (comDigitais)
+                Executar(Banco, @"insert into funcionarios_digitais (funcionario_id, template_codigo, template, dedo, master, tipo_biometria) values
+                    (1, '123 - 1', @p0, 1, 0, 19), (1, '123 - 2', @p1, 2, 0, 19), (2, '456 - 1', @p2, 1, 1, 19), (2, '456 - 3', @p2, 3, 1, 23)",
+                    Template(1), Template(2), Template(3));
         }
+
+        internal static string[] Coluna(DataGridView grade, string coluna, bool somenteSelecionadas = false)
+            => grade.Rows.Cast<DataGridViewRow>().Where(l => !somenteSelecionadas || l.Selected).Select(l => l.Cells[coluna].Value.ToString()).ToArray();
 
         static frmMANUTENCAO_BIOMETRIA AbrirTela()
         {
@@ -30,8 +34,6 @@ namespace DraveDex.Tests
             return tela;
         }
 
-        static string[] Coluna(DataGridView grade, string coluna, bool somenteSelecionadas = false)
-            => grade.Rows.Cast<DataGridViewRow>().Where(l => !somenteSelecionadas || l.Selected).Select(l => l.Cells[coluna].Value.ToString()).ToArray();
 
         [Fact]
         public void Lista_as_digitais_do_banco_e_seleciona_as_do_primeiro_funcionario()
@@ -45,6 +47,7 @@ namespace DraveDex.Tests
             Assert.Equal(new[] { "A", "B", "A" }, Coluna(tela.dgvLOCAIS, "dedo"));
             Assert.Equal(new[] { "123", "123" }, Coluna(tela.dgvLOCAIS, "n_identificador", true));
             Assert.Equal("Nº PIS/PASEP", tela.dgvLOCAIS.Columns["documento"].HeaderText);
+            Assert.Equal("3", tela.lblTOTAL_BIO_LOCAL.Text);
             tela.Close();
         }
 

@@ -8,7 +8,7 @@ namespace DraveDex.Tests
 {
     public class ColetaTests
     {
-        static frmRECEBER AbrirTelaDeColeta()
+        internal static frmRECEBER AbrirTelaDeColeta()
         {
             var tela = new frmRECEBER();
             Chamar(tela, "frmRECEBER_Load", null, EventArgs.Empty);

@@ -241,12 +241,13 @@ namespace DraveDex.Tests
             Ligar(false);
             var tela = TelaBiometria(false);
             tela.btnLISTAR.PerformClick();
+            tela.SecFLATBOTAO2.PerformClick();
 
             tela.btnAPAGAR_EQUIP.PerformClick();
 
-            Assert.Empty(Relogio.Funcionarios.Single(f => f.Pis == "012345678919").Digitais);
-            Assert.Single(Relogio.Funcionarios.Single(f => f.Nome == "CARLA DIAS").Digitais);
-            Assert.Equal(new[] { "CARLA DIAS" }, Coluna(tela.dgvEQUIP, "nome"));
+            Assert.Equal(new[] { "010987654321", "011111111111", "012345678919" }, Relogio.Funcionarios.Select(f => f.Pis).OrderBy(p => p));
+            Assert.All(Relogio.Funcionarios, f => Assert.Empty(f.Digitais));
+            Assert.Empty(tela.dgvEQUIP.Rows);
             tela.Close();
         }
     }

@@ -242,6 +242,7 @@ namespace DraveDex.UI
             // Communication types depend on the model. This list must be filled before
             // SelectedValue is assigned, or the saved type would not be found.
             EncherCombosTipoComunicacao((GartaRoConfiguracao.ModeloDeEquipamento)(byte)cboModelo.SelectedIndex);
+            // The combos' values are ints; Mono matches SelectedValue by Equals, so no enum here.
             cboComunicacao.SelectedValue = (int)m_configuracao.TipoComunicacao;
             cboOrigemPIN.SelectedValue = (int)m_configuracao.OrigemPIN;
             pnlCOMUNICANDO.Centralizar(this);

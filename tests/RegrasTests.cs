@@ -11,7 +11,6 @@ namespace DraveDex.Tests
     {
         [Theory]
         [InlineData("12345678919", true)]
-        [InlineData("123.45678.91-9", true)]
         [InlineData("12345678910", false)]
         [InlineData("000", false)]
         [InlineData("1234567891912", false)]

@@ -27,7 +27,7 @@ namespace DraveDex.Tests
         internal static string[] Coluna(DataGridView grade, string coluna, bool somenteSelecionadas = false)
             => grade.Rows.Cast<DataGridViewRow>().Where(l => !somenteSelecionadas || l.Selected).Select(l => l.Cells[coluna].Value.ToString()).ToArray();
 
-        static frmMANUTENCAO_BIOMETRIA AbrirTela()
+        internal static frmMANUTENCAO_BIOMETRIA AbrirTela()
         {
             var tela = new frmMANUTENCAO_BIOMETRIA();
             tela.Show();

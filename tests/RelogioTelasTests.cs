@@ -161,9 +161,7 @@ namespace DraveDex.Tests
             Relogio.Funcionarios.Add(NoRelogio("ANA S", "012345678919", "123", 1, 7, 8));
             Relogio.Funcionarios.Add(NoRelogio("BRUNO C", "010987654321", "456", 2));
             Relogio.Funcionarios.Add(NoRelogio("CARLA DIAS", "011111111111", "789", 3, 9));
-            var tela = new frmMANUTENCAO_BIOMETRIA();
-            tela.Show();
-            return tela;
+            return AbrirTela();
         }
 
         [Fact]

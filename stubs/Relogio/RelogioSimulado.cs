@@ -130,7 +130,7 @@ namespace Relogio
             if (flag != DADOS_OK || (comando != 188 && comando != 190 && comando != 191))
                 return cabecalho;
 
-            int tamanho = Inteiro(cabecalho, 10);
+            int tamanho = (int)Binario(cabecalho, 10, 4);
             if (comando == 191)
             {
                 var resto = LerBytes(stream, Arredondar(23 + tamanho + 1) - 32);
@@ -173,18 +173,13 @@ namespace Relogio
 
         private static byte Xor(IEnumerable<byte> bytes) => bytes.Aggregate((byte)0, (a, b) => (byte)(a ^ b));
 
-        private static int Inteiro(byte[] bytes, int inicio) => (bytes[inicio] << 24) | (bytes[inicio + 1] << 16) | (bytes[inicio + 2] << 8) | bytes[inicio + 3];
-
         private static byte[] Pacote(byte comando, byte flag, int parametro = 0, int tamanho = 0)
         {
             var pacote = new byte[23];
             pacote[0] = INICIO;
             pacote[5] = comando;
-            for (int i = 0; i < 4; i++)
-            {
-                pacote[6 + i] = (byte)(parametro >> (24 - 8 * i));
-                pacote[10 + i] = (byte)(tamanho >> (24 - 8 * i));
-            }
+            ParaBinario(parametro, 4).CopyTo(pacote, 6);
+            ParaBinario(tamanho, 4).CopyTo(pacote, 10);
             pacote[20] = flag;
             pacote[21] = Xor(pacote.Take(21));
             pacote[22] = FIM;
@@ -198,7 +193,7 @@ namespace Relogio
         private byte[] Responder(Sessao sessao, byte[] m)
         {
             byte comando = m[5], flag = m[20];
-            int parametro = Inteiro(m, 6), tamanho = Inteiro(m, 10);
+            int parametro = (int)Binario(m, 6, 4), tamanho = (int)Binario(m, 10, 4);
             if (m[21] != Xor(m.Take(21)))
                 return Partes(Pacote(comando, 0x01));
 

@@ -98,7 +98,8 @@ namespace DraveDex.Tests
         {
             Iniciar(true, "ModeloEquipamento:1", "TipoComunicacao:1");
             var rw = new DraveDex.Core.DraveDex();
-            rw.ArquivoRWToArquivoMemPIN(ArquivoFuncionariosDoRelogio(("012345678919", 7, 0), ("098765432109", 9, 0)));
+            // The file's last employee does not have the highest code.
+            rw.ArquivoRWToArquivoMemPIN(ArquivoFuncionariosDoRelogio(("012345678919", 7, 0), ("098765432109", 9, 0), ("055555555555", 8, 0)));
             var pasta = PastaVazia();
 
             rw.EnviarFuncionariosUSB(new[] { NovoFuncionario("12345678919", "ANA SILVA", "123"), NovoFuncionario("11111111111", "CARLA DIAS", "789") }, pasta);

@@ -77,5 +77,29 @@ namespace DraveDex.Tests
             Assert.Equal("77", lido.UltimoNsr);
             Assert.Equal(CHAVE, lido.Chave);
         }
+
+        [Fact]
+        public void Cfg_de_outro_equipamento_sem_arquivo_e_salvo_com_porta_e_NSR_padrao()
+        {
+            Iniciar(false);
+            GartaRoConfiguracao.CarregarArquivo();
+            var arquivo = Pasta + "/2.cfg";
+            File.Delete(arquivo);
+            try
+            {
+                GartaRoConfiguracao.InformarCodigoEquipamento(2);
+                GartaRoConfiguracao.CarregarArquivo().SalvarArquivo();
+
+                var salvo = File.ReadAllLines(arquivo);
+                Assert.Contains("Porta:1001", salvo);
+                Assert.Contains("UltimoNsr:0", salvo);
+                Assert.Contains("Ip:", salvo);
+            }
+            finally
+            {
+                File.Delete(arquivo);
+                GartaRoConfiguracao.InformarCodigoEquipamento(CODIGO);
+            }
+        }
     }
 }

@@ -72,6 +72,19 @@ namespace DraveDex.Tests
         }
 
         [Fact]
+        public void Apaga_todos_os_funcionarios_depois_de_um_cancelamento_anterior()
+        {
+            Ligar(false);
+            Relogio.Funcionarios.Add(new FuncionarioRelogio { Nome = "ANA", Pis = "012345678919", Cartao = "1" });
+            var rw = new DraveDex.Core.DraveDex();
+            rw.CancelarComunicacao();
+
+            rw.LimparFuncionariosEquipamento();
+
+            Assert.Empty(Relogio.Funcionarios);
+        }
+
+        [Fact]
         public void Sem_relogio_escutando_avisa_que_nao_conectou()
         {
             Ligar(false);

@@ -196,19 +196,25 @@ namespace DraveDex.Tests
         }
 
         [Fact]
-        public void Biometria_cancelar_interrompe_o_recebimento()
+        public void Biometria_cancelar_interrompe_o_recebimento_sem_afetar_a_listagem_seguinte()
         {
             Ligar(false);
             var tela = TelaBiometria(false);
             tela.btnLISTAR.PerformClick();
-            tela.lblSTATUS_COMUNICACAO.TextChanged += (s, e) =>
+            EventHandler cancelar = (s, e) =>
             {
                 if (tela.lblSTATUS_COMUNICACAO.Text.StartsWith("Recebendo 1 de")) tela.btnCANCELAR_COMUNICACAO.PerformClick();
             };
+            tela.lblSTATUS_COMUNICACAO.TextChanged += cancelar;
 
             tela.btnRECEBER.PerformClick();
 
             Assert.Equal(0, Contar("select count(*) from funcionarios_digitais"));
+            // The cancel does not carry over to the next listing.
+            tela.lblSTATUS_COMUNICACAO.TextChanged -= cancelar;
+            Relogio.Funcionarios.RemoveAt(0);
+            tela.btnLISTAR.PerformClick();
+            Assert.Equal(new[] { "CARLA DIAS" }, Coluna(tela.dgvEQUIP, "nome"));
             tela.Close();
         }
 

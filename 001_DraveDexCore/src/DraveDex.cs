@@ -648,10 +648,9 @@ namespace DraveDex.Core
                         });
                     }
 
-                    // indicePacote only grows when at least one new punch was taken. If a batch
-                    // brings nothing new, the next loop still treats the buffer as a first reply
-                    // and skips 23 bytes.
-                    indicePacote += listaMarcacaoPacoteRecebido.Count;
+                    // Counts the batches read, so every reply after the first is read without the
+                    // 23-byte skip, even when a batch brought nothing new.
+                    indicePacote++;
 
                     informacoesEnvio.Parametro = registrosRecebidos; //Ultimo nsr recebido equipamento
 
@@ -727,9 +726,9 @@ namespace DraveDex.Core
 
                     //Só para facilitar a busca de um registro válido.
                     int numeroTipoLinha;
-                    // Only lines with type digit 3 at column 9 are punches. Shorter lines throw an
-                    // exception from Substring, and that exception is not caught here.
-                    if (!int.TryParse(linha.Substring(9, 1), out numeroTipoLinha) || 3 != numeroTipoLinha)
+                    // Only lines with type digit 3 at column 9 are punches. Lines shorter than a
+                    // punch record (34 characters), blank ones included, are skipped.
+                    if (linha.Length < 34 || !int.TryParse(linha.Substring(9, 1), out numeroTipoLinha) || 3 != numeroTipoLinha)
                         continue;
 
                     //Batidas anteriores ao último coletado não deve retornar
@@ -805,12 +804,17 @@ namespace DraveDex.Core
         /// </summary>
         public void LimparFuncionariosEquipamento()
         {
+            m_cancelarComunicacao = false;
 
             List<Funcionario> listaFuncionariosExcluir = new List<Funcionario>();
             //Representa a lista de funcionários cadastrados no equipamento
             IEnumerable<GartaRoFrameFuncionario> listaEquipamento = new List<GartaRoFrameFuncionario>();
             //
             listaEquipamento = ReceberFuncionarios();
+
+            // A cancel during the reading leaves no list (null), and nothing is deleted.
+            if (m_cancelarComunicacao)
+                return;
 
             //Convert a lista de GartaRoFrameFuncionario para Lista de Funcionário
             foreach (var item in listaEquipamento)
@@ -853,6 +857,9 @@ namespace DraveDex.Core
 
             int quantidadeMaximaFinger = 1;
 
+            // One generator for the whole file: new ones made within the same clock tick share
+            // their seed and repeat their bytes.
+            Random rnd = new Random();
 
             Dictionary<string, int> listaConfigGlobal = new Dictionary<string, int>();
 
@@ -869,8 +876,8 @@ namespace DraveDex.Core
                         int codigo = 0;
                         // In automatic mode a PIS found in the MemPIN file keeps its stored code
                         // across loads. The file is keyed by the 12-digit PIS, as the device's
-                        // employee file holds it. A new PIS gets the last stored code plus one, or
-                        // 1 when the file is empty.
+                        // employee file holds it. A new PIS gets the highest stored code plus one,
+                        // or 1 when the file is empty.
                         if (listaConfigGlobal.TryGetValue(funcionario.Documento.PadLeft(12, '0'), out codigo))
                         {
                             funcionario.Codigo = codigo;
@@ -878,7 +885,7 @@ namespace DraveDex.Core
                         else
                         {
                             if (listaConfigGlobal.Count > 0)
-                                funcionario.Codigo = Convert.ToInt32(listaConfigGlobal.Values.Last()) + 1;
+                                funcionario.Codigo = Convert.ToInt32(listaConfigGlobal.Values.Max()) + 1;
                             else
                                 funcionario.Codigo = 1;
 
@@ -889,7 +896,6 @@ namespace DraveDex.Core
                     }
 
                     //Dados aleatórios para o controle de existência do finger template, 3 bytes.
-                    Random rnd = new Random();
                     var finger_template = new byte[3];
                     rnd.NextBytes(finger_template);
 
@@ -901,7 +907,7 @@ namespace DraveDex.Core
                     //Conta os bytes para gerar os controles
                     blocoInfomacoes = BitConverter.GetBytes(funcionario.Documento.PadLeft(12, '0')
                                                     .ToBcd(true)).Take(6).ToArray()
-                                                    .Concat(Encoding.ASCII.GetBytes(funcionario.Nome.PadRight(53, '\0')))
+                                                    .Concat(Encoding.ASCII.GetBytes(funcionario.Nome.PadRight(53, '\0').Substring(0, 53)))
                                                     .Concat(BitConverter.GetBytes(funcionario.Senha
                                                     .ToString()
                                                     .PadLeft(6, '0')
@@ -1089,6 +1095,7 @@ namespace DraveDex.Core
         /// <returns>Lista de funcionários</returns>
         public IEnumerable<GartaRoFrameFuncionario> ReceberFuncionarios(bool somenteFuncionariosDigitais)
         {
+            m_cancelarComunicacao = false;
             try
             {
                 #region Recebe os funcionários cadastrados
@@ -1131,6 +1138,12 @@ namespace DraveDex.Core
                 while (quantidadeTotalFuncionarios > i)
                 {
                     LerRespostaEquipamento(somenteFuncionariosDigitais, ref buffer, ref listaEquipamento, ref quantidadeTotalFuncionarios, ref i, ref informacoesEnvio);
+
+                    // A cancel leaves the next reply unread: the employees read so far are
+                    // returned, with no confirmation.
+                    if (m_cancelarComunicacao)
+                        return listaEquipamento;
+
                     AtualizarStatus(String.Format(mensagemStatus, i, quantidadeTotalFuncionarios));
                 }
                 // After all employees are read, the batch is closed with a 189 confirmation.
@@ -1452,6 +1465,11 @@ namespace DraveDex.Core
             informacoesEnvio.Flag = (byte)operacao;
 
             resposta = EnviarComandoConsistente(informacoesEnvio);
+
+            //Verifica que o usário realiza o cancelamento do processo durante a leitura feita pelo PC
+            if (m_cancelarComunicacao)
+                return;
+
             //Busca resposta
             GartaRoPackage frameRecebido = resposta.Take(23).ToArray().ToRwPackage();
 
@@ -2011,7 +2029,7 @@ namespace DraveDex.Core
                 // in the socket and turns up in the next read.
                 Byte[] data = new Byte[m_TcpClient.Available];
 
-                m_stream.Read(data, 0, m_TcpClient.Available);
+                m_stream.Read(data, 0, data.Length);
                 return Extensions.Descriptografar(data, m_config.Chave);
             }
             else

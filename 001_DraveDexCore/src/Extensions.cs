@@ -297,7 +297,11 @@ namespace DraveDex.Core
                         using (CryptoStream cs = new CryptoStream(decryptStream, decryptor, CryptoStreamMode.Read))
                         {
                             byte[] fromEncrypt = new byte[dados.Length];
-                            cs.Read(fromEncrypt, 0, fromEncrypt.Length);
+                            // Read may return fewer bytes than asked: it is called until the
+                            // buffer is full or the stream ends.
+                            int lidos = 0, lidosAgora;
+                            while (lidos < fromEncrypt.Length && (lidosAgora = cs.Read(fromEncrypt, lidos, fromEncrypt.Length - lidos)) > 0)
+                                lidos += lidosAgora;
 
                             // Remover caracteres adicionados pelo padding
                             int qtdDelete = 0;

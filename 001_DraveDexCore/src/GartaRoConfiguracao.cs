@@ -84,6 +84,9 @@ namespace DraveDex.Core
 
         public static void InformarCodigoEquipamento(int codigo)
         {
+            // Another equipment's settings are loaded from its own file.
+            if (codigo != s_codigo)
+                s_instancia = null;
             s_codigo = codigo;
             s_caminhoArquivoConfiguracao = String.Format(@"{0}\{1}.cfg", AppDomain.CurrentDomain.BaseDirectory, s_codigo);
         }
@@ -102,7 +105,9 @@ namespace DraveDex.Core
                 if (File.Exists(s_caminhoArquivoConfiguracao))
                 {
                     string[] linhas = File.ReadAllLines(s_caminhoArquivoConfiguracao);
-                    var dicionario = linhas.Select(l => l.Split(':')).ToDictionary(a => a[0], a => a[1]);
+                    // Each line is "Name:value", split at its first colon; a line without one
+                    // is skipped.
+                    var dicionario = linhas.Where(l => l.Contains(':')).Select(l => l.Split(new[] { ':' }, 2)).ToDictionary(a => a[0], a => a[1]);
                     s_instancia = FromDictionary(dicionario);
                 }
                 else
@@ -145,7 +150,8 @@ namespace DraveDex.Core
             {
                 return ((byte)valor).ToString();
             }
-            return valor.ToString();
+            // A setting never given (no file yet) is saved empty.
+            return Convert.ToString(valor);
         }
 
         private static GartaRoConfiguracao FromDictionary(Dictionary<string, string> dicionario)

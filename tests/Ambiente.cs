@@ -88,23 +88,25 @@ namespace DraveDex.Tests
         public static byte[] Template(byte marca) => new byte[] { 0x01, 0x20, 0x03 }.Concat(Enumerable.Repeat(marca, 800)).ToArray();
 
         /// <summary>
-        /// Runs the action and answers the message box that it opens (a modal form) with the
-        /// given result.
+        /// Runs the action and answers each message box that it opens (a modal form) with the
+        /// given result; returns their texts, in order.
         /// </summary>
-        public static void Responder(DialogResult resposta, Action acao)
+        public static List<string> Responder(DialogResult resposta, Action acao)
         {
+            var textos = new List<string>();
             using (var temporizador = new Timer { Interval = 100 })
             {
                 temporizador.Tick += (s, e) =>
                 {
-                    var caixa = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal);
+                    var caixa = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal && f.DialogResult == DialogResult.None);
                     if (caixa == null) return;
-                    temporizador.Stop();
+                    textos.Add(Campo<string>(caixa, "msgbox_text"));
                     caixa.DialogResult = resposta;
                 };
                 temporizador.Start();
                 acao();
             }
+            return textos;
         }
 
         public static T Campo<T>(object alvo, string nome)

@@ -58,18 +58,29 @@ namespace DraveDex.Tests
             tela.Close();
         }
 
-        [Fact]
-        public void Configuracao_apaga_todos_os_funcionarios_do_relogio()
+        [Theory]
+        [InlineData(true, "Funcionários removidos com sucesso")]
+        [InlineData(false, "Não foi possível conectar com o equipamento")]
+        public void Configuracao_apaga_todos_os_funcionarios_do_relogio_e_so_diz_que_apagou_se_apagou(bool relogioLigado, string aviso)
         {
             Ligar(false);
             Relogio.Funcionarios.Add(NoRelogio("ANA SILVA", "012345678919", "123", 1, 1));
             Relogio.Funcionarios.Add(NoRelogio("BRUNO COSTA", "010987654321", "456", 2));
+            if (!relogioLigado) Relogio.Parar();
             var tela = new frmCONFIG();
             tela.Show();
+            Agendamento.Load().Sirene = false;
+            try
+            {
+                var caixas = Responder(DialogResult.Yes, () => Chamar(tela, "lnkAPAGARFUNCIONARIOS_LinkClicked", null, null));
 
-            Responder(DialogResult.Yes, () => Chamar(tela, "lnkAPAGARFUNCIONARIOS_LinkClicked", null, null));
-
-            Assert.Empty(Relogio.Funcionarios);
+                Assert.Equal(new[] { "Este procedimento irá apagar todos os funcionários do equipamento. Deseja continuar?", aviso }, caixas);
+            }
+            finally
+            {
+                Agendamento.Load().Sirene = true;
+            }
+            Assert.Equal(relogioLigado ? 0 : 2, Relogio.Funcionarios.Count);
             tela.Close();
         }
 

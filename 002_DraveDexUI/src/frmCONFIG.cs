@@ -27,7 +27,8 @@ namespace DraveDex.UI
 
         /// <summary>
         /// Matched by exact runtime type, so subclasses of these types and unlisted types such as
-        /// the combo boxes and link labels stay enabled during communication.
+        /// the combo boxes stay enabled during communication. The link labels are locked, as each
+        /// starts an operation of its own.
         /// </summary>
         private List<Type> controlesTravarDuranteComunicacao = new List<Type>()
         {
@@ -35,7 +36,8 @@ namespace DraveDex.UI
             typeof(secFLATBOTAO),
             typeof(secTEXT),
             typeof(CheckBox),
-            typeof(secMASKED)
+            typeof(secMASKED),
+            typeof(LinkLabel)
         };
 
         #endregion
@@ -623,8 +625,6 @@ namespace DraveDex.UI
                 DestravarControles();
 
                 pnlCOMUNICANDO.Visible = false;
-
-                Extensions.Mensagem("Funcionários removidos com sucesso", MessageBoxIcon.Asterisk);
             }
         }
 
@@ -633,6 +633,7 @@ namespace DraveDex.UI
             try
             {
                 this.m_rw.LimparFuncionariosEquipamento();
+                Extensions.Mensagem("Funcionários removidos com sucesso", MessageBoxIcon.Asterisk);
             }
             catch (GartaRoComunicacaoException exc)
             {

@@ -256,7 +256,6 @@ namespace DraveDex.UI
 
                 List<Funcionario> lstFuncionarios = m_rw.ReceberDigitais(FuncionariosGridEquipamentosSelecionados());
 
-                var n_identificador = string.Empty;
                 // This choice between 19 and 23 must match the one in
                 // AtualizarGridDigitaisSistema. Otherwise received templates are saved but never
                 // listed.
@@ -271,7 +270,7 @@ namespace DraveDex.UI
 
                     foreach (var digitaisAtual in funcionarioAtual.Digital.DigitaisFuncionario)
                     {
-                        if (!listaRejeitados.Contains(n_identificador))
+                        if (!listaRejeitados.Contains(documento))
                         {
                             // For EhBlue671 the employee is matched on cpf, with the mask applied
                             // to the device document first. All other devices match on n_pis.
@@ -394,10 +393,6 @@ namespace DraveDex.UI
 
             List<Funcionario> lstFuncionarios = FuncionariosGridSistemaSelecionados( ref listaRejeitados );
 
-            // This return comes before the rejection message. When every selected row lacks an
-            // identifier, nothing is sent and nothing is shown.
-            if (lstFuncionarios.Count == 0) return;
-
             if (listaRejeitados.Count > 0)
             {
                 var sb = new StringBuilder();
@@ -425,6 +420,10 @@ namespace DraveDex.UI
 
                 sb.ToString().Mensagem(MessageBoxIcon.Exclamation);
             }
+
+            // This return comes after the rejection message, so when every selected row lacks an
+            // identifier, nothing is sent and the message tells why.
+            if (lstFuncionarios.Count == 0) return;
 
             try
             {

@@ -66,7 +66,7 @@ namespace DraveDex.Core
                 Conectar();
                 //
                 GartaRoPackage dadosEnvio = new GartaRoPackage();
-                dadosEnvio.Comando = 176;
+                dadosEnvio.Comando = (byte)GartaRoPackage.Comandos.RECEBER_QUANTIDADE_PAPEL;
                 dadosEnvio.Cpf = m_config.Cpf.ToBcd(false);
                 //
                 #region Buscando quantidade restante de papel
@@ -89,7 +89,7 @@ namespace DraveDex.Core
 
                 //Monta comando para receber quantidade de pouco papel
                 GartaRoPackage dadosEnvioPoucoPapel = new GartaRoPackage();
-                dadosEnvioPoucoPapel.Comando = 178;
+                dadosEnvioPoucoPapel.Comando = (byte)GartaRoPackage.Comandos.RECEBER_QUANTIDADE_POUCO_PAPEL;
                 dadosEnvioPoucoPapel.Cpf = m_config.Cpf.ToBcd(false);
 
                 EnviarDados(dadosEnvioPoucoPapel);
@@ -148,7 +148,7 @@ namespace DraveDex.Core
                 Conectar();
                 //Envia comando
                 GartaRoPackage dadosEnvio = new GartaRoPackage();
-                dadosEnvio.Comando = 145;
+                dadosEnvio.Comando = (byte)GartaRoPackage.Comandos.ENVIAR_DATA_HORA;
                 dadosEnvio.Cpf = m_config.Cpf.ToBcd(false);
                 dadosEnvio.Parametro = data.ToRwDate();
                 dadosEnvio.Tamanho = data.ToRwTime();
@@ -201,7 +201,7 @@ namespace DraveDex.Core
 
                 //Envia comando
                 GartaRoPackage informacoesHorarioVerao = new GartaRoPackage();
-                informacoesHorarioVerao.Comando = 147;
+                informacoesHorarioVerao.Comando = (byte)GartaRoPackage.Comandos.ENVIAR_HORARIO_VERAO;
                 informacoesHorarioVerao.Cpf = m_config.Cpf.ToBcd(false);
                 // Both dates must be given. If only one is given, the period is sent as off.
                 if (dataInicio != null && dataFim != null)
@@ -259,7 +259,7 @@ namespace DraveDex.Core
 
                 //Envia comando
                 GartaRoPackage informacoesEquipamento = new GartaRoPackage();
-                informacoesEquipamento.Comando = 148;
+                informacoesEquipamento.Comando = (byte)GartaRoPackage.Comandos.RECEBER_HORARIO_VERAO;
                 informacoesEquipamento.Cpf = m_config.Cpf.ToBcd(false);
                 EnviarDados(informacoesEquipamento);
 
@@ -307,7 +307,7 @@ namespace DraveDex.Core
 
                 //Envia comando
                 GartaRoPackage informacoesEnvio = new GartaRoPackage();
-                informacoesEnvio.Comando = 176;
+                informacoesEnvio.Comando = (byte)GartaRoPackage.Comandos.RECEBER_QUANTIDADE_PAPEL;
                 informacoesEnvio.Cpf = m_config.Cpf.ToBcd(false);
                 EnviarDados(informacoesEnvio);
 
@@ -356,7 +356,7 @@ namespace DraveDex.Core
 
                 //Envia comando
                 GartaRoPackage informacoesEnvio = new GartaRoPackage();
-                informacoesEnvio.Comando = 171;
+                informacoesEnvio.Comando = (byte)GartaRoPackage.Comandos.RECEBER_EMPREGADOR;
                 informacoesEnvio.Cpf = m_config.Cpf.ToBcd(false);
                 EnviarDados(informacoesEnvio);
 
@@ -417,13 +417,13 @@ namespace DraveDex.Core
 
                 //Monta a mensagem de envio
                 GartaRoPackage informacoesEnvio = new GartaRoPackage();
-                informacoesEnvio.Comando = 188;
+                informacoesEnvio.Comando = (byte)GartaRoPackage.Comandos.ENVIAR_EMPREGADOR;
                 informacoesEnvio.Cpf = m_config.Cpf.ToBcd(false);
                 informacoesEnvio.Parametro = 1;
                 // The employer upload takes two steps. First a header with flag 0x57 announces the
                 // operation and must be accepted. Then a second header with flag 0x45 carries the
                 // frame.
-                informacoesEnvio.Flag = 0x57;
+                informacoesEnvio.Flag = (byte)GartaRoPackage.OperacaoEmpregador.ADICIONAR_OU_SUBSTITUIR;
 
                 //Envia comando
                 EnviarDados(informacoesEnvio);
@@ -450,8 +450,8 @@ namespace DraveDex.Core
                 };
                 //
                 GartaRoPackage informacoesEnvio1 = new GartaRoPackage();
-                informacoesEnvio1.Comando = 188;
-                informacoesEnvio1.Flag = 0x45;
+                informacoesEnvio1.Comando = (byte)GartaRoPackage.Comandos.ENVIAR_EMPREGADOR;
+                informacoesEnvio1.Flag = (byte)GartaRoPackage.Flags.DADOS_OK;
                 informacoesEnvio1.Parametro = 0x10001;
                 // The 6 extra bytes are the employer CPF that EnviarDados(package, frame) appends
                 // after the frame.
@@ -462,7 +462,7 @@ namespace DraveDex.Core
                 buffer = LerDados();
                 frameRecebido = buffer.Take(23).ToArray().ToRwPackage();
                 // The second step is accepted only when the device echoes flag 0x45.
-                if (frameRecebido.Flag != 0x45)
+                if (frameRecebido.Flag != (byte)GartaRoPackage.Flags.DADOS_OK)
                 {
                     throw new GartaRoComunicacaoException((GartaRoPackage.Flags)frameRecebido.Flag);
                 }
@@ -538,7 +538,7 @@ namespace DraveDex.Core
 
                 //Monta a mensagem de envio
                 GartaRoPackage informacoesEnvio = new GartaRoPackage();
-                informacoesEnvio.Comando = 240;
+                informacoesEnvio.Comando = (byte)GartaRoPackage.Comandos.RECEBER_MARCACOES;
                 informacoesEnvio.Cpf = m_config.Cpf.ToBcd(false);
                 // Collection asks for records starting just after the last NSR saved in the
                 // configuration. For example, with UltimoNsr "120" the request starts at 121.
@@ -566,7 +566,7 @@ namespace DraveDex.Core
                 GartaRoPackage frameRecebido = buffer.Take(23).ToArray().ToRwPackage();
 
                 //Verificar se não tem registros
-                if (frameRecebido.Flag == 0x96)
+                if (frameRecebido.Flag == (byte)GartaRoPackage.Flags.ERRO_DADOS)
                     return new List<Batida>();
 
                 //Informa quaisquer comandos inválidos
@@ -660,7 +660,7 @@ namespace DraveDex.Core
                     if (nsrUltimaBatidaRecebida < nsrUltimoRegistro)
                     {
                         //Confirmar para o equipamento que o lote de marcações foi recebido
-                        informacoesEnvio.Flag = 0x45;
+                        informacoesEnvio.Flag = (byte)GartaRoPackage.Flags.DADOS_OK;
                         informacoesEnvio.Tamanho = 0;
                         // Acknowledgements are sent with Tamanho and Cpf set to zero.
                         informacoesEnvio.Cpf = 0;
@@ -672,7 +672,7 @@ namespace DraveDex.Core
                         GartaRoPackage pacoteRespostaComandoOK = buffer.Take(23).ToArray().ToRwPackage();
                         // The device must answer the acknowledgement with 0x45. Any other flag
                         // aborts the collection.
-                        if (pacoteRespostaComandoOK.Flag != 0x45)
+                        if (pacoteRespostaComandoOK.Flag != (byte)GartaRoPackage.Flags.DADOS_OK)
                             throw new GartaRoComunicacaoException((GartaRoPackage.Flags)pacoteRespostaComandoOK.Flag);
                     }
                     else
@@ -1000,7 +1000,7 @@ namespace DraveDex.Core
                     GartaRoPackage dadosFiltroNSR = this.MontaPacoteFiltroPis(Convert.ToInt64(funcionario.Documento));
 
                     //Solicitação padrão para trazer o primeiro retorno do funcionario informado
-                    dadosFiltroNSR.Comando = 173;
+                    dadosFiltroNSR.Comando = (byte)GartaRoPackage.Comandos.RECEBER_DIGITAIS;
 
                     // When five attempts fail, the last exception is rethrown. When the process is
                     // cancelled, the result is null and the next check breaks out of the loop.
@@ -1032,7 +1032,7 @@ namespace DraveDex.Core
                         {
                             dadosFiltroNSR = new GartaRoPackage
                             {
-                                Comando = 173,
+                                Comando = (byte)GartaRoPackage.Comandos.RECEBER_DIGITAIS,
                                 //Enviar o contador + total de biometria no campo do tamanho
                                 Parametro = BitConverter.ToInt32(new byte[] {
                                                                    Convert.ToByte(ContadorDigitalAtual.ToString().ToBcd(false)),
@@ -1041,7 +1041,7 @@ namespace DraveDex.Core
                                                                    0x0
                                                                    }, 0),
                                 Tamanho = BitConverter.ToInt32(new byte[] { 0, 0, 0, 0 }, 0),
-                                Flag = 0x45
+                                Flag = (byte)GartaRoPackage.Flags.DADOS_OK
                             };
                             if (m_cancelarComunicacao)
                                 break;
@@ -1064,13 +1064,13 @@ namespace DraveDex.Core
                         listaFuncionarioRetorno.Add(funcionarioEquip);
                         // Each employee is confirmed with the total count, whether or not
                         // templates came back, so the device can move to the next one.
-                        EnviarCodigoConfirmacao(173, ContadorTotalDigital);
+                        EnviarCodigoConfirmacao((byte)GartaRoPackage.Comandos.RECEBER_DIGITAIS, ContadorTotalDigital);
                     }
                     else //Caso Funcionário não tenha biometria gravada coloca na exceção e dá baixa do REP
                     {
                         //Armazena os usuários que no contador retornou vazio
                         listaFuncionarioRetorno.Add(funcionarioEquip);
-                        EnviarCodigoConfirmacao(173, ContadorTotalDigital);
+                        EnviarCodigoConfirmacao((byte)GartaRoPackage.Comandos.RECEBER_DIGITAIS, ContadorTotalDigital);
                     }
                 }
             }
@@ -1107,7 +1107,7 @@ namespace DraveDex.Core
 
                 //Envia comando
                 GartaRoPackage informacoesEnvio = new GartaRoPackage();
-                informacoesEnvio.Comando = 189;
+                informacoesEnvio.Comando = (byte)GartaRoPackage.Comandos.RECEBER_FUNCIONARIO;
                 informacoesEnvio.Cpf = m_config.Cpf.ToBcd(false);
                 informacoesEnvio.Parametro = 0;
                 informacoesEnvio.Tamanho = 0;
@@ -1147,7 +1147,7 @@ namespace DraveDex.Core
                     AtualizarStatus(String.Format(mensagemStatus, i, quantidadeTotalFuncionarios));
                 }
                 // After all employees are read, the batch is closed with a 189 confirmation.
-                EnviarCodigoConfirmacao(189, quantidadeTotalFuncionarios);
+                EnviarCodigoConfirmacao((byte)GartaRoPackage.Comandos.RECEBER_FUNCIONARIO, quantidadeTotalFuncionarios);
 
                 return listaEquipamento;
 
@@ -1354,7 +1354,7 @@ namespace DraveDex.Core
             var bufferPayload = bufferSemZeros.Skip(23).Take(pacoteConvertido.Tamanho).ToArray();
 
             //Controle Size do GartaRoFrame
-            int tamanhoClasse = 91;
+            int tamanhoClasse = new GartaRoFrameFuncionario().Tamanho;
 
             var listaEquipamentoTemp = bufferPayload.Take(tamanhoClasse).ToArray().ToRwFrameFuncionario();
 
@@ -1371,7 +1371,7 @@ namespace DraveDex.Core
                 // The acknowledgement echoes the position the device reported and uses flag 0x45,
                 // with size and CPF zeroed.
                 dadosEnvio.Parametro = registrosRecebidos;
-                dadosEnvio.Flag = 0x45;
+                dadosEnvio.Flag = (byte)GartaRoPackage.Flags.DADOS_OK;
                 dadosEnvio.Tamanho = 0;
                 dadosEnvio.Cpf = 0;
 
@@ -1385,7 +1385,7 @@ namespace DraveDex.Core
                 buffer = LerDados();
 
                 GartaRoPackage pacoteRespostaComandoOK = buffer.Take(23).ToArray().ToRwPackage();
-                if (pacoteRespostaComandoOK.Flag != 0x45)
+                if (pacoteRespostaComandoOK.Flag != (byte)GartaRoPackage.Flags.DADOS_OK)
                     throw new GartaRoComunicacaoException((GartaRoPackage.Flags)pacoteRespostaComandoOK.Flag);
             }
         }
@@ -1457,7 +1457,7 @@ namespace DraveDex.Core
             //Monta a mensagem de envio
             GartaRoPackage informacoesEnvio = new GartaRoPackage();
             byte[] resposta = null;
-            informacoesEnvio.Comando = 190;
+            informacoesEnvio.Comando = (byte)GartaRoPackage.Comandos.ENVIAR_FUNCIONARIO;
             informacoesEnvio.Cpf = m_config.Cpf.ToBcd(false);
             informacoesEnvio.Parametro = 1;
             // The operation code goes in the flag byte of the first step. The second step sends
@@ -1491,8 +1491,8 @@ namespace DraveDex.Core
             };
 
             GartaRoPackage informacoesEnvio1 = new GartaRoPackage();
-            informacoesEnvio1.Comando = 190;
-            informacoesEnvio1.Flag = 0x45;
+            informacoesEnvio1.Comando = (byte)GartaRoPackage.Comandos.ENVIAR_FUNCIONARIO;
+            informacoesEnvio1.Flag = (byte)GartaRoPackage.Flags.DADOS_OK;
             informacoesEnvio1.Parametro = 0x10001;
             // The 6 extra bytes are the CPF that the frame overload appends.
             informacoesEnvio1.Tamanho = frameFuncionario.ToByteArray().Length + 6;
@@ -1602,7 +1602,7 @@ namespace DraveDex.Core
 
                 //Envia comando
                 GartaRoPackage informacoesEnvio = new GartaRoPackage();
-                informacoesEnvio.Comando = 189;
+                informacoesEnvio.Comando = (byte)GartaRoPackage.Comandos.RECEBER_FUNCIONARIO;
                 informacoesEnvio.Cpf = m_config.Cpf.ToBcd(false);
                 informacoesEnvio.Parametro = 0;
                 informacoesEnvio.Tamanho = 0;
@@ -1651,7 +1651,7 @@ namespace DraveDex.Core
                     var byteFuncionario = bufferSemZeros.Skip(23).Take(pacoteConvertido.Tamanho).ToArray();
 
                     //Controle Size do GartaRoFrame
-                    int tamanhoClasse = 91;
+                    int tamanhoClasse = new GartaRoFrameFuncionario().Tamanho;
 
                     resultado.Add(byteFuncionario.Take(tamanhoClasse).ToArray().ToRwFrameFuncionario());
 
@@ -1661,7 +1661,7 @@ namespace DraveDex.Core
                     if (contadorFuncioario < quantidadeTotalFuncionarios)
                     {
                         informacoesEnvio.Parametro = contadorConfirmacao;
-                        informacoesEnvio.Flag = 0x45;
+                        informacoesEnvio.Flag = (byte)GartaRoPackage.Flags.DADOS_OK;
                         informacoesEnvio.Tamanho = 0;
                         informacoesEnvio.Cpf = 0;
 
@@ -1674,14 +1674,14 @@ namespace DraveDex.Core
 
                         //Informa quaisquer comandos inválidos
                         frameRecebido = resposta.Take(23).ToArray().ToRwPackage();
-                        if (!(frameRecebido.Flag == 0x45))
+                        if (!(frameRecebido.Flag == (byte)GartaRoPackage.Flags.DADOS_OK))
                         {
                             throw new GartaRoComunicacaoException((GartaRoPackage.Flags)frameRecebido.Flag);
                         }
                     }
                 }
 
-                EnviarCodigoConfirmacao(189, quantidadeTotalFuncionarios);
+                EnviarCodigoConfirmacao((byte)GartaRoPackage.Comandos.RECEBER_FUNCIONARIO, quantidadeTotalFuncionarios);
                 return resultado;
                 #endregion
             }
@@ -1724,7 +1724,7 @@ namespace DraveDex.Core
 
                     //Envia comando
                     GartaRoPackage informacoesEnvio = MontaPacoteFiltroPis(Convert.ToInt64(pis));
-                    informacoesEnvio.Comando = 189;
+                    informacoesEnvio.Comando = (byte)GartaRoPackage.Comandos.RECEBER_FUNCIONARIO;
                     //Envia comando
                     EnviarDados(informacoesEnvio);
 
@@ -1752,7 +1752,7 @@ namespace DraveDex.Core
                     }
 
                     //Enviar código confirmando o último pis recebido.
-                    EnviarCodigoConfirmacao(189, quantidadeTotalFuncionarios);
+                    EnviarCodigoConfirmacao((byte)GartaRoPackage.Comandos.RECEBER_FUNCIONARIO, quantidadeTotalFuncionarios);
                 }
 
                 return listaEquipamento;
@@ -1788,15 +1788,15 @@ namespace DraveDex.Core
                 Parametro = quantidadeDigitaisFuncionario,
                 //Envia o pis do funcionário para o comando
                 Cpf = funcionarioDigital.Documento.PadLeft(12, '0').ToBcd(true),
-                Comando = 191
+                Comando = (byte)GartaRoPackage.Comandos.ENVIAR_DIGITAIS
             };
 
             // One template is announced with flag 0x7 and more than one with flag 0x6. The device
             // must reply 0x54 before the templates are sent.
             if (quantidadeDigitaisFuncionario == 1)
-                informacoesDigitaisEnvio.Flag = 0x7;
+                informacoesDigitaisEnvio.Flag = (byte)GartaRoPackage.Flags.UNICA_TEMPLATE_USUARIO;
             else //Desconhecido, foi dentectado que no equipamento mais de 1 digital é 0x6
-                informacoesDigitaisEnvio.Flag = 0x6;
+                informacoesDigitaisEnvio.Flag = (byte)GartaRoPackage.Flags.TODAS_TEMPLATE_USUARIO;
 
             //Verifica que o usário realiza o cancelamento do processo durante a leitura feita pelo PC
             if (m_cancelarComunicacao) return;
@@ -1808,7 +1808,7 @@ namespace DraveDex.Core
 
             //Informa quaisquer comandos inválidos
             GartaRoPackage frameRecebido = resposta.Take(23).ToArray().ToRwPackage();
-            if (!(frameRecebido.Flag == 0x54))
+            if (!(frameRecebido.Flag == (byte)GartaRoPackage.Flags.SUCESSO))
             {
                 throw new GartaRoComunicacaoException((GartaRoPackage.Flags)frameRecebido.Flag);
             }
@@ -1840,8 +1840,8 @@ namespace DraveDex.Core
 
                 GartaRoFrameDigital frameFingerUser = new GartaRoFrameDigital
                 {
-                    Flag = 0x45,
-                    Comando = 191,
+                    Flag = (byte)GartaRoPackage.Flags.DADOS_OK,
+                    Comando = (byte)GartaRoPackage.Comandos.ENVIAR_DIGITAIS,
                     Parametro = parametro,
                     Tamanho = 803,
                     Digital = finger_item.Value
@@ -1858,7 +1858,7 @@ namespace DraveDex.Core
 
                 frameRecebido = resposta.Take(23).ToArray().ToRwPackage();
                 // Either 0x45 or 0x54 is accepted after each template.
-                if (!(frameRecebido.Flag == 0x45 || frameRecebido.Flag == 0x54))
+                if (!(frameRecebido.Flag == (byte)GartaRoPackage.Flags.DADOS_OK || frameRecebido.Flag == (byte)GartaRoPackage.Flags.SUCESSO))
                 {
                     throw new GartaRoComunicacaoException((GartaRoPackage.Flags)frameRecebido.Flag);
                 }
@@ -2086,7 +2086,7 @@ namespace DraveDex.Core
             //Envio codigo confirmação lote receber de funcionários finalizado.
             GartaRoPackage informacoesEnvio = new GartaRoPackage();
             informacoesEnvio.Comando = comando;
-            informacoesEnvio.Flag = 0x45;
+            informacoesEnvio.Flag = (byte)GartaRoPackage.Flags.DADOS_OK;
             informacoesEnvio.Tamanho = 0;
             informacoesEnvio.Endereco = 0;
             // Bytes 0 and 2 both carry the low byte of the count, so counts above 255 wrap. For

@@ -218,9 +218,9 @@ namespace DraveDex.Core
             }
 
             //Valida que o array possui o inicio da digital.
-            if ((array.Skip(23).Take(1).First() == 0x01) & 
-                (array.Skip(24).Take(1).First() == 0x20) & 
-                (array.Skip(25).Take(1).First() == 0x03))
+            if ((array.Skip(23).Take(1).First() == (byte)GartaRoPackage.TemplatePadrao.TEMPLATE_1) & 
+                (array.Skip(24).Take(1).First() == (byte)GartaRoPackage.TemplatePadrao.TEMPLATE_2) & 
+                (array.Skip(25).Take(1).First() == (byte)GartaRoPackage.TemplatePadrao.TEMPLATE_3))
             {
                 frame.Digital = array.Skip(23).Take(803).ToArray();
             }

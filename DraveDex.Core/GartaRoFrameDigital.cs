@@ -34,7 +34,7 @@ namespace DraveDex.Core
 
         public override byte[] ToByteArray()
         {
-            IEnumerable<byte> value = new byte[] { 10 }
+            IEnumerable<byte> value = new byte[] { (byte)GartaRoPackage.Origens.START_COMPUTADOR }
                 .Concat(new byte[4].ToArray())
                 .Concat(new[] { Comando })
                 .Concat(Parametro)

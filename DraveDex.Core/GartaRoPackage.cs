@@ -12,7 +12,7 @@ namespace DraveDex.Core
 
         public GartaRoPackage()
         {
-            this.Start = 0x0a;
+            this.Start = (byte)Origens.START_COMPUTADOR;
             this.End = GartaRoPackage.END;
         }
 

@@ -190,7 +190,7 @@ namespace DraveDex.Core
         public void EnviarHorarioVerao(DateTime? dataInicio, DateTime? dataFim)
         {
             // Year 4095 on both dates is what is sent when there is no daylight saving period.
-            DateTime dataEquipTerHorarioVerao = new DateTime(4095, 1, 1);
+            DateTime dataSemHorarioVerao = new DateTime(4095, 1, 1);
 
             try
             {
@@ -211,8 +211,8 @@ namespace DraveDex.Core
                 }
                 else
                 {
-                    informacoesHorarioVerao.Parametro = dataEquipTerHorarioVerao.ToRwDateTime();
-                    informacoesHorarioVerao.Tamanho = dataEquipTerHorarioVerao.ToRwDateTime();
+                    informacoesHorarioVerao.Parametro = dataSemHorarioVerao.ToRwDateTime();
+                    informacoesHorarioVerao.Tamanho = dataSemHorarioVerao.ToRwDateTime();
                 }
                 EnviarDados(informacoesHorarioVerao);
 
@@ -320,9 +320,7 @@ namespace DraveDex.Core
                 {
                     throw new GartaRoComunicacaoException((GartaRoPackage.Flags)frameRecebido.Flag);
                 }
-                int quantidadeRecebida = frameRecebido.Parametro;
-
-                return quantidadeRecebida;
+                return frameRecebido.Parametro;
             }
             catch (GartaRoComunicacaoException exComunicacao)
             {
@@ -502,27 +500,27 @@ namespace DraveDex.Core
                 .Concat(Encoding.ASCII.GetBytes(empregador.RazaoSocial.PadRight(151, '\0')))
                 .Concat(Encoding.ASCII.GetBytes(empregador.Local.PadRight(101, '\0')));
             //
-            var informacoesEnvio = informacoesEmpregador.ToArray().CheckSum();
+            var checkSumEmpregador = informacoesEmpregador.ToArray().CheckSum();
 
             // The record byte layout is 6 bytes of CPF (BCD), then 1 byte of identifier type, 8
             // bytes of identifier (BCD), 8 bytes of CEI, 151 bytes of name and 101 bytes of
             // location. Then come one checksum byte, CR LF, and a SHA-256 over everything before
             // it.
-            var informacoesCompletas = informacoesEmpregador.Concat(new byte[] { informacoesEnvio });
+            var informacoesCompletas = informacoesEmpregador.Concat(new byte[] { checkSumEmpregador });
 
             //+ enter + SHA256
-            var innofrmacaoConcat = informacoesCompletas.Concat(enter);
+            var informacoesArquivo = informacoesCompletas.Concat(enter);
             // The hash covers the checksum byte and the CR LF as well as the data, so these must
             // be appended before hashing. Their order must stay the same.
-            innofrmacaoConcat = innofrmacaoConcat.Concat(CalcularSHA256(innofrmacaoConcat.ToArray()));
+            informacoesArquivo = informacoesArquivo.Concat(CalcularSHA256(informacoesArquivo.ToArray()));
             //
-            var destinoArquivo = Path.Combine(diretorioDoArquivo, "DataHora " + DateTime.Now.ToString("dd-MM-yyyy HH'h'mm") + "_E_S" + innofrmacaoConcat.Count().ToString() + ".bin");
+            var destinoArquivo = Path.Combine(diretorioDoArquivo, "DataHora " + DateTime.Now.ToString("dd-MM-yyyy HH'h'mm") + "_E_S" + informacoesArquivo.Count().ToString() + ".bin");
             if (!Directory.Exists(diretorioDoArquivo))
                 Directory.CreateDirectory(diretorioDoArquivo);
 
             using (BinaryWriter binWriter = new BinaryWriter(new FileStream(destinoArquivo, FileMode.Create)))
             {
-                binWriter.Write(innofrmacaoConcat.ToArray());
+                binWriter.Write(informacoesArquivo.ToArray());
             }
         }
 
@@ -606,18 +604,17 @@ namespace DraveDex.Core
                     Int16 nsrUltimaBatidaRecebida = BitConverter.ToInt16(bufferSemZeros.Skip(8).Take(2).Reverse().ToArray(), 0);
                     //
                     byte[] source = bufferSemZeros.Skip(23).Take(pacoteConvertido.Tamanho).ToArray();
-                    GartaRoFrameMarcacao rwFrameMarcacao = new GartaRoFrameMarcacao();
-                    int tamanhoFrameGartaRoFrameMarcacao = rwFrameMarcacao.Tamanho;
+                    int tamanhoFrameMarcacao = new GartaRoFrameMarcacao().Tamanho;
 
                     // Integer division drops any trailing bytes that do not fill a whole punch
                     // frame.
-                    int qtdMarcacaoPacoteRecebido = source.Length / tamanhoFrameGartaRoFrameMarcacao;
+                    int qtdMarcacaoPacoteRecebido = source.Length / tamanhoFrameMarcacao;
                     List<GartaRoFrameMarcacao> listaMarcacaoPacoteRecebido = new List<GartaRoFrameMarcacao>();
                     byte[] byteFrameMarcacao = null;
 
                     for (int contadorPacote = 0; contadorPacote < qtdMarcacaoPacoteRecebido; contadorPacote++)
                     {
-                        byteFrameMarcacao = source.Skip(tamanhoFrameGartaRoFrameMarcacao * contadorPacote).Take(tamanhoFrameGartaRoFrameMarcacao).ToArray();
+                        byteFrameMarcacao = source.Skip(tamanhoFrameMarcacao * contadorPacote).Take(tamanhoFrameMarcacao).ToArray();
                         // All-zero slots are padding and are skipped.
                         if (byteFrameMarcacao.All(x => x == 0))
                         {
@@ -850,8 +847,8 @@ namespace DraveDex.Core
             byte[] flagExclusaoIDCodigoFuncionario = { 0, 0, 0 };
             byte[] flagExclusaoIDCard = { 0 };
 
-            byte[] blocoInfomacoes;
-            byte[] blocoInfomacoesCompleto;
+            byte[] blocoInformacoes;
+            byte[] blocoInformacoesCompleto;
             IEnumerable<byte> controleExistenciaFingerTemplate = null;
             IEnumerable<byte> arquivoGerado = new byte[0];
 
@@ -885,7 +882,7 @@ namespace DraveDex.Core
                         else
                         {
                             if (listaConfigGlobal.Count > 0)
-                                funcionario.Codigo = Convert.ToInt32(listaConfigGlobal.Values.Max()) + 1;
+                                funcionario.Codigo = listaConfigGlobal.Values.Max() + 1;
                             else
                                 funcionario.Codigo = 1;
 
@@ -905,7 +902,7 @@ namespace DraveDex.Core
                     quantidadeMaximaFinger++;
 
                     //Conta os bytes para gerar os controles
-                    blocoInfomacoes = BitConverter.GetBytes(funcionario.Documento.PadLeft(12, '0')
+                    blocoInformacoes = BitConverter.GetBytes(funcionario.Documento.PadLeft(12, '0')
                                                     .ToBcd(true)).Take(6).ToArray()
                                                     .Concat(Encoding.ASCII.GetBytes(funcionario.Nome.PadRight(53, '\0').Substring(0, 53)))
                                                     .Concat(BitConverter.GetBytes(funcionario.Senha
@@ -923,11 +920,11 @@ namespace DraveDex.Core
 
                     // After the record data come one checksum byte over the record, one card flag
                     // byte, and CR LF.
-                    blocoInfomacoesCompleto = blocoInfomacoes.Concat(new byte[] { blocoInfomacoes.ToArray().CheckSum() })
+                    blocoInformacoesCompleto = blocoInformacoes.Concat(new byte[] { blocoInformacoes.ToArray().CheckSum() })
                                                          .Concat(flagExclusaoIDCard)
                                                          .Concat(enter).ToArray();
 
-                    arquivoGerado = arquivoGerado.Concat(blocoInfomacoesCompleto);
+                    arquivoGerado = arquivoGerado.Concat(blocoInformacoesCompleto);
 
                 }
 
@@ -997,14 +994,14 @@ namespace DraveDex.Core
                     };
 
                     //Verifica o pis informado para solicitar a digital
-                    GartaRoPackage dadosFiltroNSR = this.MontaPacoteFiltroPis(Convert.ToInt64(funcionario.Documento));
+                    GartaRoPackage dadosFiltroPis = this.MontaPacoteFiltroPis(Convert.ToInt64(funcionario.Documento));
 
                     //Solicitação padrão para trazer o primeiro retorno do funcionario informado
-                    dadosFiltroNSR.Comando = (byte)GartaRoPackage.Comandos.RECEBER_DIGITAIS;
+                    dadosFiltroPis.Comando = (byte)GartaRoPackage.Comandos.RECEBER_DIGITAIS;
 
                     // When five attempts fail, the last exception is rethrown. When the process is
                     // cancelled, the result is null and the next check breaks out of the loop.
-                    resposta = EnviarComandoConsistente(dadosFiltroNSR);
+                    resposta = EnviarComandoConsistente(dadosFiltroPis);
 
                     //Verifica que o usário realiza o cancelamento do processo durante a leitura feita pelo PC
                     if (m_cancelarComunicacao)
@@ -1030,7 +1027,7 @@ namespace DraveDex.Core
 
                         while (ContadorDigitalAtual < ContadorTotalDigital)
                         {
-                            dadosFiltroNSR = new GartaRoPackage
+                            dadosFiltroPis = new GartaRoPackage
                             {
                                 Comando = (byte)GartaRoPackage.Comandos.RECEBER_DIGITAIS,
                                 //Enviar o contador + total de biometria no campo do tamanho
@@ -1046,7 +1043,7 @@ namespace DraveDex.Core
                             if (m_cancelarComunicacao)
                                 break;
 
-                            resposta = EnviarComandoConsistente(dadosFiltroNSR);
+                            resposta = EnviarComandoConsistente(dadosFiltroPis);
 
                             if (m_cancelarComunicacao)
                                 break;
@@ -1154,9 +1151,9 @@ namespace DraveDex.Core
                 #endregion
 
             }
-            catch (Exception exFinanceiro)
+            catch (Exception ex)
             {
-                throw exFinanceiro;
+                throw ex;
             }
             finally
             {
@@ -1298,8 +1295,6 @@ namespace DraveDex.Core
         /// <returns>Retorno do equipamento</returns>
         private byte[] EnviarComandoConsistente(GartaRoPackage envio)
         {
-            byte[] respostaEquipamento;
-
             // The first retry waits 300 ms. Later retries close the connection, wait 1 s and
             // reconnect. After N_TENTATIVAS failures the exception is rethrown.
             for (int i = 1; i <= N_TENTATIVAS; i++)
@@ -1310,8 +1305,7 @@ namespace DraveDex.Core
                     if (m_cancelarComunicacao) break;
 
                     EnviarDados(envio);
-                    respostaEquipamento = LerDados();
-                    return respostaEquipamento;
+                    return LerDados();
                 }
                 catch (Exception ex)
                 {
@@ -1356,14 +1350,14 @@ namespace DraveDex.Core
             //Controle Size do GartaRoFrame
             int tamanhoClasse = new GartaRoFrameFuncionario().Tamanho;
 
-            var listaEquipamentoTemp = bufferPayload.Take(tamanhoClasse).ToArray().ToRwFrameFuncionario();
+            var frameFuncionario = bufferPayload.Take(tamanhoClasse).ToArray().ToRwFrameFuncionario();
 
             recebidos++;
 
             // When somenteFuncionariosDigitais is true, employees with IdBiometria 0 are counted
             // as received but not added.
-            if (!somenteFuncionariosDigitais || listaEquipamentoTemp.IdBiometria != 0)
-                listaEquipamento.Add(listaEquipamentoTemp);
+            if (!somenteFuncionariosDigitais || frameFuncionario.IdBiometria != 0)
+                listaEquipamento.Add(frameFuncionario);
 
             //Verifica se tem mais funcionários no equipamento
             if (recebidos < quantidade)
@@ -1583,7 +1577,7 @@ namespace DraveDex.Core
 
             var bytesTamanho = bytesPis.Skip(6).Take(2).Concat(new byte[2]).ToArray();
 
-            dadosEnvio.Tamanho = BitConverter.ToInt32(bytesTamanho.ToArray().Reverse().ToArray(), 0);
+            dadosEnvio.Tamanho = BitConverter.ToInt32(bytesTamanho.Reverse().ToArray(), 0);
             dadosEnvio.Parametro = BitConverter.ToInt32(bytesInteiroPis.Reverse().ToArray(), 0);
 
             return dadosEnvio;
@@ -1629,17 +1623,17 @@ namespace DraveDex.Core
 
                 //Atualiza a mensagem de status
                 string mensagemStatus = "Conferindo lista de funcionários {0} de {1}";
-                int contadorFuncioario = 0;
+                int contadorFuncionario = 0;
                 int contadorConfirmacao = 0;
 
                 List<GartaRoFrameFuncionario> resultado = new List<GartaRoFrameFuncionario>();
 
-                while (quantidadeTotalFuncionarios > contadorFuncioario)
+                while (quantidadeTotalFuncionarios > contadorFuncionario)
                 {
-                    AtualizarStatus(string.Format(mensagemStatus, contadorFuncioario, quantidadeTotalFuncionarios));
+                    AtualizarStatus(string.Format(mensagemStatus, contadorFuncionario, quantidadeTotalFuncionarios));
 
                     // Only the first reply carries the 23-byte acknowledgement prefix.
-                    int indexTratamentoConcat = contadorFuncioario == 0 ? 23 : 0;
+                    int indexTratamentoConcat = contadorFuncionario == 0 ? 23 : 0;
 
                     //Envia os comandos de pacotes até leitura total dos registros
                     var bufferSemZeros = resposta.Skip(indexTratamentoConcat).SkipWhile(x => x == 0xff).ToArray();
@@ -1655,10 +1649,10 @@ namespace DraveDex.Core
 
                     resultado.Add(byteFuncionario.Take(tamanhoClasse).ToArray().ToRwFrameFuncionario());
 
-                    contadorFuncioario++;
+                    contadorFuncionario++;
 
                     //Verifica se tem mais funcionários no equipamento
-                    if (contadorFuncioario < quantidadeTotalFuncionarios)
+                    if (contadorFuncionario < quantidadeTotalFuncionarios)
                     {
                         informacoesEnvio.Parametro = contadorConfirmacao;
                         informacoesEnvio.Flag = (byte)GartaRoPackage.Flags.DADOS_OK;
@@ -1760,9 +1754,9 @@ namespace DraveDex.Core
                 #endregion
 
             }
-            catch (Exception exFinanceiro)
+            catch (Exception ex)
             {
-                throw exFinanceiro;
+                throw ex;
             }
             finally
             {
@@ -1823,37 +1817,36 @@ namespace DraveDex.Core
             //Envia pacote conforme a quantidade total que aguarda forma flag 0x45
 
             List<KeyValuePair<int, byte[]>> digitaisDoFuncionario = funcionarioDigital.Digital.DigitaisFuncionario.OrderBy(x => x.Key).ToList();
-            int questountFingers = digitaisDoFuncionario.Count;
+            int quantidadeDigitais = digitaisDoFuncionario.Count;
             //
-            for (int cindex = 0; cindex < questountFingers; cindex++)
+            for (int indiceDigital = 0; indiceDigital < quantidadeDigitais; indiceDigital++)
             {
-                AtualizarStatus(String.Format("Enviando {0} de {1} Biometrias", (cindex + 1), questountFingers));
-                KeyValuePair<int, byte[]> finger_item = digitaisDoFuncionario[cindex];
+                AtualizarStatus(String.Format("Enviando {0} de {1} Biometrias", (indiceDigital + 1), quantidadeDigitais));
+                KeyValuePair<int, byte[]> digitalAtual = digitaisDoFuncionario[indiceDigital];
 
                 // Byte 1 holds the total count and byte 3 holds the 1-based index. Templates go
                 // out in ascending key order.
                 byte[] parametro = new byte[4];
-                parametro[0] = (byte)0x0;
+                parametro[0] = 0x0;
                 parametro[1] = (byte)digitaisDoFuncionario.Count;
-                parametro[2] = (byte)0x0;
-                parametro[3] = (byte)(cindex + 1);
+                parametro[2] = 0x0;
+                parametro[3] = (byte)(indiceDigital + 1);
 
-                GartaRoFrameDigital frameFingerUser = new GartaRoFrameDigital
+                GartaRoFrameDigital frameDigital = new GartaRoFrameDigital
                 {
                     Flag = (byte)GartaRoPackage.Flags.DADOS_OK,
                     Comando = (byte)GartaRoPackage.Comandos.ENVIAR_DIGITAIS,
                     Parametro = parametro,
                     Tamanho = 803,
-                    Digital = finger_item.Value
+                    Digital = digitalAtual.Value
                 };
 
                 if (m_cancelarComunicacao)
                     return;
 
                 //Envia o frame da digital
-                EnviarDados(frameFingerUser);
+                EnviarDados(frameDigital);
 
-                resposta = null;
                 resposta = LerDados();
 
                 frameRecebido = resposta.Take(23).ToArray().ToRwPackage();
@@ -1932,8 +1925,8 @@ namespace DraveDex.Core
                                                   .Reverse().ToArray()).ToArray();
             //Adiciona CHECKSUM do Pacote
             byte[] tempCheckSumFrame = bytesFrame.Concat(new byte[] { dados.CheckSum, dados.End }).ToArray();
-            byte CheckSumFrameEmpregador = tempCheckSumFrame.CheckSum();
-            bytesFrame = bytesFrame.Concat(new byte[] { CheckSumFrameEmpregador }).ToArray();
+            byte checkSumFrame = tempCheckSumFrame.CheckSum();
+            bytesFrame = bytesFrame.Concat(new byte[] { checkSumFrame }).ToArray();
 
             //Criptografa as informações
             var dadosCriptografados = Extensions.Criptografar(bytesDados, m_config.Chave).Concat(Extensions.Criptografar(bytesFrame, m_config.Chave));
@@ -1961,8 +1954,8 @@ namespace DraveDex.Core
                                                   .Reverse().ToArray()).ToArray();
             //Adiciona CHECKSUM do Pacote
             byte[] tempCheckSumFrame = bytesFramesAgrupados.Concat(new byte[] { dados.CheckSum, dados.End }).ToArray();
-            byte CheckSumFrameEmpregador = tempCheckSumFrame.CheckSum();
-            bytesFramesAgrupados = bytesFramesAgrupados.Concat(new byte[] { CheckSumFrameEmpregador }).ToArray();
+            byte checkSumFrame = tempCheckSumFrame.CheckSum();
+            bytesFramesAgrupados = bytesFramesAgrupados.Concat(new byte[] { checkSumFrame }).ToArray();
 
             //Criptografa as informações
             var dadosCriptografados = Extensions.Criptografar(bytesDados, m_config.Chave).Concat(Extensions.Criptografar(bytesFramesAgrupados, m_config.Chave));
@@ -1983,7 +1976,7 @@ namespace DraveDex.Core
             byte calcularChecksumDigital = bytesDigital.Skip(21).Take(bytesDigital.Count() - 1).ToArray().CheckSum();
             bytesDigital = bytesDigital.Concat(new byte[] { calcularChecksumDigital }).ToArray();
 
-            var dadosCriptografados = Extensions.Criptografar(bytesDigital, m_config.Chave).ToArray();
+            var dadosCriptografados = Extensions.Criptografar(bytesDigital, m_config.Chave);
 
             //Envia o frame da digital
             EnviarDados(dadosCriptografados);
@@ -2007,11 +2000,11 @@ namespace DraveDex.Core
         /// <returns>Resposta do equipamento</returns>
         private byte[] LerDados()
         {
-            int segundos = 0;
+            int milissegundos = 0;
 
             // Polls every 300 ms for up to 20 s, stopping early when data arrives or the process
             // is cancelled.
-            while (segundos < 20000)
+            while (milissegundos < 20000)
             {
                 //Verifica que o usário realiza o cancelamento do processo durante a leitura feita pelo PC
                 if (m_cancelarComunicacao)
@@ -2020,7 +2013,7 @@ namespace DraveDex.Core
                 if (m_TcpClient.Available > 0) break;
 
                 Thread.Sleep(300);
-                segundos += 300;
+                milissegundos += 300;
             }
 
             if (m_TcpClient.Available > 0)

@@ -28,15 +28,14 @@ namespace DraveDex.Core
             return list.ToArray();
         }
 
-        public static Int64 ToInt64(this byte[] bcd)
+        public static Int64 ToInt64(this byte[] array)
         {
-            List<byte> inverted = new List<byte>(bcd);
-            while (inverted.Count < 8)
+            List<byte> bytes = new List<byte>(array);
+            while (bytes.Count < 8)
             {
-                inverted.Add(0);
+                bytes.Add(0);
             }
-            var pis = BitConverter.ToInt64(inverted.ToArray(), 0);
-            return pis;
+            return BitConverter.ToInt64(bytes.ToArray(), 0);
         }
 
         public static Int64 ToBcd(this string str, bool invertido = false)
@@ -75,7 +74,7 @@ namespace DraveDex.Core
             }
 
             long numero = 0;
-            for (int i = 0; i < bytes.Length; i++) numero += (long)bytes[i] * (long)Math.Pow(256, bytes.Length - 1 - i);
+            for (int i = 0; i < bytes.Length; i++) numero += bytes[i] * (long)Math.Pow(256, bytes.Length - 1 - i);
             return numero;
         }
 
@@ -101,15 +100,15 @@ namespace DraveDex.Core
 
             GartaRoPackage package = new GartaRoPackage();
 
-            package.Start = (byte)array[0];
+            package.Start = array[0];
             package.Endereco = BitConverter.ToInt32(array.Skip(1).Take(4).Reverse().ToArray(), 0);
-            package.Comando = (byte)array[5];
+            package.Comando = array[5];
             package.Parametro = BitConverter.ToInt32(array.Skip(6).Take(4).Reverse().ToArray(), 0);
             package.Tamanho = BitConverter.ToInt32(array.Skip(10).Take(4).Reverse().ToArray(), 0);
             package.Cpf = array.Skip(14).Take(6).Reverse().ToArray().ToInt64();
-            package.Flag = (byte)array[20];
-            package.Bcc = (byte)array[21];
-            package.End = (byte)array[22];
+            package.Flag = array[20];
+            package.Bcc = array[21];
+            package.End = array[22];
 
             return package;
         }
@@ -118,7 +117,7 @@ namespace DraveDex.Core
         {
             GartaRoFrameEmpregador frame = new GartaRoFrameEmpregador();
 
-            frame.TipoIdentificador = (byte)array[0];
+            frame.TipoIdentificador = array[0];
             frame.Identificador = array.Skip(1).Take(6).Reverse().ToArray().ToInt64();
             frame.Cei = array.Skip(7).Take(5).Reverse().ToArray().ToInt64();
             frame.RazaoSocial = Encoding.ASCII.GetString((array.Skip(12).Take(150).Where(x => x != 0)).ToArray());
@@ -205,8 +204,8 @@ namespace DraveDex.Core
         {
             GartaRoFrameDigital frame = new GartaRoFrameDigital()
             {
-                Comando = (byte)array[5],
-                Flag = (byte)array[20],
+                Comando = array[5],
+                Flag = array[20],
                 TotalDigital = Convert.ToInt32(array.Skip(6).Take(2).Reverse().ToArray()[0]),
                 NumeroDigital = Convert.ToInt32(array.Skip(8).Take(2).Reverse().ToArray()[0])
             };

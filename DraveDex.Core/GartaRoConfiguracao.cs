@@ -173,8 +173,7 @@ namespace DraveDex.Core
             PropertyInfo[] propriedades = config.GetType().GetProperties();
             foreach (var item in propriedades)
             {
-                PropertyInfo property = config.GetType().GetProperty(item.Name);
-                object value = property.GetValue(config, null);
+                object value = item.GetValue(config, null);
                 result.Add(item.Name, ObterPropSalvar(item.Name, value));
             }
             return result;

@@ -5,7 +5,7 @@ namespace DraveDex.Core
 {
     public class GartaRoPackage
     {
-        private const int POSISCAO_BCC = 21;
+        private const int POSICAO_BCC = 21;
         private const byte END = 0x40;
 
         #region Construtor
@@ -43,7 +43,7 @@ namespace DraveDex.Core
         {
             get
             {
-                return this.ToByteArray()[POSISCAO_BCC];
+                return this.ToByteArray()[POSICAO_BCC];
             }
         }
 

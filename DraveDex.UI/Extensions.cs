@@ -29,14 +29,12 @@ namespace DraveDex.UI
         /// </summary>
         public static string SomenteNumeros(this string campo)
         {
-            string x;
             var builder = new StringBuilder();
             for (int i = 0; i <= campo.Length - 1; i++)
             {
-                x = campo;
-                if (char.IsNumber(x[i]))
+                if (char.IsNumber(campo[i]))
                 {
-                    builder.Append(x[i]);
+                    builder.Append(campo[i]);
                 }
             }
 

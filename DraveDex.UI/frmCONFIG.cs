@@ -398,9 +398,9 @@ namespace DraveDex.UI
             m_configuracao.UltimoNsr = txtULTIMO_NSR.Text;
             // Stored as the string "1" or "0", not as a bool.
             m_configuracao.UsarProvisorio = chkNPROVISORIO.Checked ? "1" : "0";
-            m_configuracao.ModeloEquipamento = (GartaRoConfiguracao.ModeloDeEquipamento)(int)(byte)cboModelo.SelectedIndex;
+            m_configuracao.ModeloEquipamento = (GartaRoConfiguracao.ModeloDeEquipamento)(byte)cboModelo.SelectedIndex;
             m_configuracao.TipoComunicacao = tipoComunicacao;
-            m_configuracao.OrigemPIN = (GartaRoConfiguracao.OrigemNumeroPIN)(int)(byte)cboOrigemPIN.SelectedIndex;
+            m_configuracao.OrigemPIN = (GartaRoConfiguracao.OrigemNumeroPIN)(byte)cboOrigemPIN.SelectedIndex;
 
             return true;
         }
@@ -441,15 +441,15 @@ namespace DraveDex.UI
             DateTime dtInicio;
             DateTime dtFim;
 
-            Boolean status = DateTime.TryParse(dataInicio, out dtInicio);
-            Boolean status2 = DateTime.TryParse(dataFim, out dtFim);
+            Boolean inicioValido = DateTime.TryParse(dataInicio, out dtInicio);
+            Boolean fimValido = DateTime.TryParse(dataFim, out dtFim);
 
-            if (!status)
+            if (!inicioValido)
             {
                 Extensions.Mensagem("Preencha a data inicial do horário de verão corretamente", MessageBoxIcon.Warning);
                 return false;
             }
-            else if (!status2)
+            else if (!fimValido)
             {
                 Extensions.Mensagem("Preencha a data final do horário de verão corretamente", MessageBoxIcon.Warning);
                 return false;

@@ -28,7 +28,7 @@ namespace DraveDex.UI
             this.Label1 = new System.Windows.Forms.Label();
             this.ToolTip1 = new System.Windows.Forms.ToolTip(this.components);
             this.btnMARCAR = new Secullum.ControlsNet.secFLATBOTAO();
-            this.SecFLATBOTAO2 = new Secullum.ControlsNet.secFLATBOTAO();
+            this.btnMARCAR_TODOS_EQUIP = new Secullum.ControlsNet.secFLATBOTAO();
             this.btnDESMARCAR_EQUIP = new Secullum.ControlsNet.secFLATBOTAO();
             this.btnMARCAR_EQUIP = new Secullum.ControlsNet.secFLATBOTAO();
             this.btnDESMARCAR_LOCAL = new Secullum.ControlsNet.secFLATBOTAO();
@@ -85,23 +85,23 @@ namespace DraveDex.UI
             this.btnMARCAR.UseVisualStyleBackColor = true;
             this.btnMARCAR.Click += new System.EventHandler(this.btnMARCAR_Click);
             // 
-            // SecFLATBOTAO2
+            // btnMARCAR_TODOS_EQUIP
             // 
-            this.SecFLATBOTAO2.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-            this.SecFLATBOTAO2.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Center;
-            this.SecFLATBOTAO2.FlatAppearance.BorderSize = 0;
-            this.SecFLATBOTAO2.FlatAppearance.MouseDownBackColor = System.Drawing.Color.FromArgb(144, 200, 232);
-            this.SecFLATBOTAO2.FlatAppearance.MouseOverBackColor = System.Drawing.Color.FromArgb(216, 232, 240);
-            this.SecFLATBOTAO2.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-            this.SecFLATBOTAO2.Image = global::DraveDex.UI.Properties.Resources.marcar;
-            this.SecFLATBOTAO2.Location = new System.Drawing.Point(1025, 66);
-            this.SecFLATBOTAO2.Name = "SecFLATBOTAO2";
-            this.SecFLATBOTAO2.Size = new System.Drawing.Size(18, 18);
-            this.SecFLATBOTAO2.TabIndex = 109;
-            this.SecFLATBOTAO2.TabStop = false;
-            this.ToolTip1.SetToolTip(this.SecFLATBOTAO2, "Marcar todos");
-            this.SecFLATBOTAO2.UseVisualStyleBackColor = true;
-            this.SecFLATBOTAO2.Click += new System.EventHandler(this.SecFLATBOTAO2_Click);
+            this.btnMARCAR_TODOS_EQUIP.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            this.btnMARCAR_TODOS_EQUIP.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Center;
+            this.btnMARCAR_TODOS_EQUIP.FlatAppearance.BorderSize = 0;
+            this.btnMARCAR_TODOS_EQUIP.FlatAppearance.MouseDownBackColor = System.Drawing.Color.FromArgb(144, 200, 232);
+            this.btnMARCAR_TODOS_EQUIP.FlatAppearance.MouseOverBackColor = System.Drawing.Color.FromArgb(216, 232, 240);
+            this.btnMARCAR_TODOS_EQUIP.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+            this.btnMARCAR_TODOS_EQUIP.Image = global::DraveDex.UI.Properties.Resources.marcar;
+            this.btnMARCAR_TODOS_EQUIP.Location = new System.Drawing.Point(1025, 66);
+            this.btnMARCAR_TODOS_EQUIP.Name = "btnMARCAR_TODOS_EQUIP";
+            this.btnMARCAR_TODOS_EQUIP.Size = new System.Drawing.Size(18, 18);
+            this.btnMARCAR_TODOS_EQUIP.TabIndex = 109;
+            this.btnMARCAR_TODOS_EQUIP.TabStop = false;
+            this.ToolTip1.SetToolTip(this.btnMARCAR_TODOS_EQUIP, "Marcar todos");
+            this.btnMARCAR_TODOS_EQUIP.UseVisualStyleBackColor = true;
+            this.btnMARCAR_TODOS_EQUIP.Click += new System.EventHandler(this.btnMARCAR_TODOS_EQUIP_Click);
             // 
             // btnDESMARCAR_EQUIP
             // 
@@ -444,7 +444,7 @@ namespace DraveDex.UI
             this.Controls.Add(this.pnlCOMUNICACAO);
             this.Controls.Add(this.Label1);
             this.Controls.Add(this.btnMARCAR);
-            this.Controls.Add(this.SecFLATBOTAO2);
+            this.Controls.Add(this.btnMARCAR_TODOS_EQUIP);
             this.Controls.Add(this.Label2);
             this.Controls.Add(this.lblTOTAL_BIO_LOCAL);
             this.Controls.Add(this.lblTOTAL_BIO_EQUIP);
@@ -479,7 +479,7 @@ namespace DraveDex.UI
         internal System.Windows.Forms.Label Label1;
         internal System.Windows.Forms.ToolTip ToolTip1;
         internal Secullum.ControlsNet.secFLATBOTAO btnMARCAR;
-        internal Secullum.ControlsNet.secFLATBOTAO SecFLATBOTAO2;
+        internal Secullum.ControlsNet.secFLATBOTAO btnMARCAR_TODOS_EQUIP;
         internal Secullum.ControlsNet.secFLATBOTAO btnDESMARCAR_EQUIP;
         internal Secullum.ControlsNet.secFLATBOTAO btnMARCAR_EQUIP;
         internal Secullum.ControlsNet.secFLATBOTAO btnDESMARCAR_LOCAL;

@@ -150,7 +150,7 @@ namespace DraveDex.UI
             }
         }
 
-        private void SecFLATBOTAO2_Click(object sender, EventArgs e)
+        private void btnMARCAR_TODOS_EQUIP_Click(object sender, EventArgs e)
         {
             foreach (DataGridViewRow line in dgvEQUIP.Rows)
             {
@@ -775,14 +775,14 @@ namespace DraveDex.UI
             AtualizarStatusComunicacao( "Apagando biometrias" );
 
             var db = Extensions.CriarConexaoBanco();
-            int execFor = 1;
+            int contador = 1;
             // Captured before the loop so the "Excluindo 3 de 10" text keeps a fixed total.
             int totalRegistros = dgvLOCAIS.SelectedRows.Count;
-            string stringMsg = "Excluindo {0} de {1} Biometrias";
+            string mensagemStatus = "Excluindo {0} de {1} Biometrias";
 
             foreach (DataGridViewRow line in this.dgvLOCAIS.SelectedRows)
             {
-                AtualizarStatusComunicacao(string.Format(stringMsg, execFor, totalRegistros));
+                AtualizarStatusComunicacao(string.Format(mensagemStatus, contador, totalRegistros));
 
                 if (this.m_cancelarOperacao)
                 {
@@ -800,7 +800,7 @@ namespace DraveDex.UI
                 db.Insere_Where("template_codigo", line.Cells["template_codigo"].Value.ToString(), TiposCampos.Caracter);
                 db.Insere_Where("tipo_biometria", line.Cells["tipo_biometria"].Value.ToString(), TiposCampos.Integer);
                 db.Atualiza();
-                execFor++;
+                contador++;
             }
 
             this.Invoke(new Action(() =>

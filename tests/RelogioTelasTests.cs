@@ -196,7 +196,7 @@ namespace DraveDex.Tests
             Ligar(false);
             var tela = TelaBiometria(false);
             tela.btnLISTAR.PerformClick();
-            tela.SecFLATBOTAO2.PerformClick();
+            tela.btnMARCAR_TODOS_EQUIP.PerformClick();
 
             tela.btnRECEBER.PerformClick();
 
@@ -256,7 +256,7 @@ namespace DraveDex.Tests
             Ligar(false);
             var tela = TelaBiometria(false);
             tela.btnLISTAR.PerformClick();
-            tela.SecFLATBOTAO2.PerformClick();
+            tela.btnMARCAR_TODOS_EQUIP.PerformClick();
 
             tela.btnAPAGAR_EQUIP.PerformClick();
 

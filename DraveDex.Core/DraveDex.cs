@@ -1143,7 +1143,8 @@ namespace DraveDex.Core
 
                     AtualizarStatus(String.Format(mensagemStatus, i, quantidadeTotalFuncionarios));
                 }
-                // After all employees are read, the batch is closed with a 189 confirmation.
+                // After all employees are read, the batch is closed with a RECEBER_FUNCIONARIO
+                // confirmation.
                 EnviarCodigoConfirmacao((byte)GartaRoPackage.Comandos.RECEBER_FUNCIONARIO, quantidadeTotalFuncionarios);
 
                 return listaEquipamento;
